@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Records whether a press is in progress so enter and exit events are logged only while the
+/// pointer is held down.
+/// </summary>
+public class MyGUIButton : Button, IPointerDownHandler, IPointerUpHandler,IPointerEnterHandler,IPointerExitHandler
+{
+
+    public bool hasBeenClicked;
+    public bool isPressed;
+    public override void OnPointerDown(PointerEventData eventData)
+    {
+        hasBeenClicked = true;
+        Debug.Log(" Buttton Clicked");
+     
+        
+    }  
+    public override void OnPointerEnter(PointerEventData eventData)
+    {
+        if (hasBeenClicked == true)
+        {
+            Debug.Log("Button Touch Entered");
+        }
+        else
+        {
+            return;
+        }
+    }
+    public override void OnPointerExit(PointerEventData eventData)
+    {
+        if (hasBeenClicked == true)
+        {
+            Debug.Log("Button Touch Exited");
+        }
+        else
+        {
+            return;
+        }
+
+    }
+    public override void OnPointerUp(PointerEventData eventData)
+    {
+        // Release clears the flag, so later enter and exit events are ignored.
+        hasBeenClicked = false;
+        Debug.Log("Button Touch Cancelled");
+    }
+}
