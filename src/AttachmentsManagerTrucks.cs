@@ -205,31 +205,30 @@ public class AttachmentsManagerTrucks : MonoBehaviour
             // BodyAttachments needs at least as many entries.
             BodyAttachmentMenuScripts[loop].AttachmentParts = BodyAttachments[loop];
 
-            // Body menus 0, 3 and 6 are the ones tied to a light-menu button; their FirstTimeWork
-            // runs after the buttons are assigned so the toggle starts from the new references.
+            // Body menus 0, 3 and 6 are the ones tied to a light-menu button. Every section's
+            // FirstTimeWork runs after that, so it binds to the current vehicle file and the
+            // toggle starts from the new references.
             if (loop == 0 || loop == 3 || loop == 6)//beacon lights buttons so we can activate beacons lights buttons with tower lights buttons
             {
                 if (loop == 0)
                 {
                     BodyAttachmentMenuScripts[loop].AttachmentLightMenuButtonObj = FrontAttachsLightMenuButtObj;
                     BodyAttachmentMenuScripts[loop].BeaconLightsMenuButtonsObj = null;
-                    BodyAttachmentMenuScripts[loop].FirstTimeWork();//reset button toggle;
                 }//if
                 else if (loop == 3)
                 {
                     BodyAttachmentMenuScripts[loop].AttachmentLightMenuButtonObj = DriveCabLightsMenuButtObj;
                     // Only body menu 3 also controls the beacon light button.
                     BodyAttachmentMenuScripts[loop].BeaconLightsMenuButtonsObj = BeaconLightsMenuButtObj;
-                    BodyAttachmentMenuScripts[loop].FirstTimeWork();//reset button toggle;
                 }//else if
                 else if (loop == 6)
                 {
                     BodyAttachmentMenuScripts[loop].AttachmentLightMenuButtonObj = SleepCabLightsMenuButtObj;
                     BodyAttachmentMenuScripts[loop].BeaconLightsMenuButtonsObj = null;
-                    BodyAttachmentMenuScripts[loop].FirstTimeWork();//reset button toggle;
                 }//else
 
             }//toggle own lights button    
+            BodyAttachmentMenuScripts[loop].FirstTimeWork();//reset button toggle;
         }//for loop
 
 

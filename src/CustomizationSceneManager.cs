@@ -37,6 +37,7 @@ public class CustomizationSceneManager : MonoBehaviour
     /// </summary>
     int IntToCompareArrayIndex;
     int VehicleIndexInSelectedList;
+    int ShopStepsTaken;
     GameObject SelectedVehicle;
 
     [HideInInspector]
@@ -335,20 +336,23 @@ public class CustomizationSceneManager : MonoBehaviour
             if (NewMenuIndex == 0)
             {
                 RejectCustomizationMsg.SetActive(false);
+                SelectedVehicleFile = SaveLoadSystem.LoadVehicleStatus(SelectedVehicle.GetComponent<VehicleProfiles>().SaveLoadName);
+                SelectedVehicleReqdObject = SelectedVehicle.transform.GetChild(4).GetChild(0).gameObject;
+                SelectedVehicleReqdObject.SetActive(true);
             }
             else if (NewMenuIndex == 1 || NewMenuIndex == 2)
             {
-                // A damaged body blocks the menu; CloseActiveMenu then restores the browse state
-                // and the repair button stays visible.
+                // A damaged body blocks the menu; the damaged vehicle stays on screen with its
+                // repair button, so the repair charges and fixes the same vehicle.
                 if (SelectedVehicleBodyIsDamaged(NewMenuIndex))
-                { CloseActiveMenu(); return; }
+                { LoadingScreenSign.SetActive(false); return; }
             }
             else if (NewMenuIndex == 3)
             {
                 if (PlayerStatusFile.purchasedPaintShop)
                 {
                     if (SelectedVehicleBodyIsDamaged(NewMenuIndex))
-                    { CloseActiveMenu(); return; }
+                    { LoadingScreenSign.SetActive(false); return; }
                 }
                 else if (!PlayerStatusFile.purchasedPaintShop)
                 {
@@ -470,6 +474,7 @@ public class CustomizationSceneManager : MonoBehaviour
     public void AssignNewListToSelector(GameObject[] MyNewList)
     {
         DisablePreviousVehicle();
+        RepairVehicleBodyButtonGO.SetActive(false);
         SelectedVehiclesList = MyNewList;
         TotalVehiclesInSelectedList = SelectedVehiclesList.Length;
         IntToCompareArrayIndex = TotalVehiclesInSelectedList - 1;
@@ -495,6 +500,7 @@ public class CustomizationSceneManager : MonoBehaviour
     void OperateVehiclesList(int NextOrPrevious)
     {
         DisablePreviousVehicle();
+        RepairVehicleBodyButtonGO.SetActive(false);
 
         VehicleIndexInSelectedList += NextOrPrevious;
 
@@ -503,8 +509,9 @@ public class CustomizationSceneManager : MonoBehaviour
 
         if (ActiveMenuIndex == 4)
         {
-            // In the shop, owned vehicles are skipped by stepping again in the same direction. If
-            // every vehicle in the list is owned, this recursion never ends.
+            // In the shop, owned vehicles are skipped by stepping again in the same direction, for
+            // at most one pass of the list. If every vehicle in the list is owned, the pass ends
+            // back on the same vehicle with its owned label shown.
             CheckVehicleOwnership(VehicleIndexInSelectedList, NextOrPrevious);
             return;
         }
@@ -529,11 +536,13 @@ public class CustomizationSceneManager : MonoBehaviour
 
     void CheckVehicleOwnership(int NewIndex, int OrigRequestedIndex)
     {
-        if (SelectedVehiclesList[NewIndex].tag.StartsWith("Owned"))
+        ShopStepsTaken++;
+        if (SelectedVehiclesList[NewIndex].tag.StartsWith("Owned") && ShopStepsTaken < TotalVehiclesInSelectedList)
         {
             OperateVehiclesList(OrigRequestedIndex);
             return;
         }
+        ShopStepsTaken = 0;
         EnableNextVehicle();
     }
 
@@ -672,6 +681,7 @@ public class CustomizationSceneManager : MonoBehaviour
 
     void AddPlayerCash()
     { 
+        AddCashItemsObj.SetActive(true);
     }
 
     void RejectPurchase()
@@ -686,8 +696,7 @@ public class CustomizationSceneManager : MonoBehaviour
         if (RepairPrice <= CurPlayerCash)
         {
             RepairVehicleBodyButtonGO.SetActive(false);
-            // The damage handler is given the vehicle file, and that file is saved later by
-            // DisablePreviousVehicle or SaveGameFiles.
+            // The damage handler is given the vehicle file and saves it at once.
             SelectedVehicle.transform.GetChild(3).GetComponent<MyDamageHandler>().RepairBody(SelectedVehicleFile);
             CurPlayerCash -= RepairPrice;
             PlayerStatusFile.playerCash = CurPlayerCash;

@@ -40,6 +40,14 @@ public class DayNightController6 : MonoBehaviour
 		//Extract sun transform component
 		SunT = sun.transform;
 
+		//Collect the materials of the trees, for their emission colors
+		Renderer[] TreeRenderers = AllTreesObject.gameObject.GetComponentsInChildren<Renderer>();
+		AllTrees = new Material[TreeRenderers.Length];
+		for (int i = 0; i < TreeRenderers.Length; i++)
+		{
+			AllTrees[i] = TreeRenderers[i].material;
+		}
+
 		//sets the intensity values of lights on trees and the sun etc
 		ChangeTimeSettings (PlayerPrefs.GetInt ("TimeSettings", 0), PlayerPrefs.GetInt ("TimeSettings", 0));
 	}

@@ -8,7 +8,7 @@ public class DirectionPointer : MonoBehaviour
 
     [SerializeField] private Transform ThisTransform;
     [SerializeField] private Transform Target; // The static point, INDICATES DIRECTION
-    Camera MiniMapCamera;
+    [SerializeField] private Camera MiniMapCamera;
 
     public Transform PointerArrow; // The arrow that points to the static point, INDICATES DIRECTION
 

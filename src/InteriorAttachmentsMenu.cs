@@ -88,11 +88,6 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
     private void Awake()
     {
         TotalAttachments = AttachmentButtons.Length;
-    }
-
-
-    // Start is called before the first frame update
-    void Start() {
 
         // Colour material sets are only gathered for steering wheels; index i here must match
         // attachment i.
@@ -102,7 +97,14 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
             {
                 SteerWheelColoursMats[i] = VariablesHolder.instance.SteeringWheelMaterials[i].EachWheelsColMats;
             }
+        }
+    }
 
+
+    // Start is called before the first frame update
+    void Start() {
+
+        if (InteriorAttachmentType == AttachmentType.SteeringWheelAttachment) {
             for (int i = 0; i < SteerWheelColMatButts.Length; ++i) {
                 // Copy of i so each listener keeps its own index instead of the loop's final
                 // value.
@@ -119,10 +121,6 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
 
         BuyButton.onClick.AddListener(BuyAttachment);
         InstallButton.onClick.AddListener(InstallAttachment);
-        
-
-
-        FirstTimeWork();
     }
 
 
@@ -167,13 +165,15 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
 
 
     /// <summary>
-    /// Status arrays are re-read on every enable, so a different selected vehicle is picked up when
-    /// the menu opens again.
+    /// Status arrays and the fitted part are re-read on every enable, so a different selected
+    /// vehicle is picked up when the menu opens again.
     /// </summary>
     void OnEnable() {
         ShowBuyInstall = CustomizationManagerScript.SelectedVehicleFile.InteriorAttachmentsStatus[ThisMenuSeq];
 
         SteerWheelsColourRecord = CustomizationManagerScript.SelectedVehicleFile.SteerWheelColoursStatus;
+
+        FirstTimeWork();
     }
 
     void OnDisable()
@@ -232,14 +232,13 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
     }
 
     /// <summary>
-    /// Order matters: the new part is marked 2 before the old one is set to 1, so if both are the
-    /// same index it ends up as 1 and both buttons stay hidden.
+    /// Order matters: the old part is demoted before the new one is marked 2.
     /// </summary>
     void InstallAttachment() {
         EnableDisableButtons(2);
 
-        ShowBuyInstall[NewSelection] = 2;
         ShowBuyInstall[AlreadyInstalledPart] = 1;
+        ShowBuyInstall[NewSelection] = 2;
 
         AlreadyInstalledPart = NewSelection;
 

@@ -151,6 +151,7 @@ public class MyOnScreenGUIs : MonoBehaviour
             _fuelModule = vehicleController.GetComponent<FuelModuleWrapper>()?.module;
 
             VehicleLightsMenuScript.VehicleFunctionsScript = vehicleFunctionsScript;
+            VehicleLightsMenuScript.UpdateLightsButtons();
             // The trailer hitch wrapper is read without a null check, so the vehicle must have
             // one.
             DriverOptionsMenuScript.AssignValues(vehicleController,

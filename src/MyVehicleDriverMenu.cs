@@ -155,20 +155,19 @@ public class MyVehicleDriverMenu : MonoBehaviour
         if (VehicleControllerScript.Speed < 0.1f)
         {
             ExitVehicleButtonGO.SetActive(true);
-            // The detach button is only switched on or off while a trailer is attached, so after
-            // detaching it keeps its last state.
             if (TrailerModuleScript.attached == true)
             {
                 DetachTrailerButtonGO.SetActive(true);
+            }
+            else
+            {
+                DetachTrailerButtonGO.SetActive(false);
             }
         }
         else if (VehicleControllerScript.Speed > 0.1f)
         {
             ExitVehicleButtonGO.SetActive(false);
-            if (TrailerModuleScript.attached == true)
-            {
-                DetachTrailerButtonGO.SetActive(false);
-            }
+            DetachTrailerButtonGO.SetActive(false);
         }
         else
         {
@@ -234,6 +233,7 @@ public class MyVehicleDriverMenu : MonoBehaviour
     {
         if (VehicleFunctionsScript != null)
         {
+            VehicleStatusReport.SetActive(!VehicleStatusReport.activeSelf);
         }
     }
 

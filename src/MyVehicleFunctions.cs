@@ -61,7 +61,7 @@ public class MyVehicleFunctions : MonoBehaviour
     [SerializeField] private Rigidbody MyVehicleRB;
     private EngineBrakeComponent EngineBrakeScript;
     private float DefaultRBDrag = 0.01f; private float EngineBreakRBDrag = 0.15f;
-    private bool[] MyFBCLightsStatus = new bool[3];
+    [HideInInspector] public bool[] MyFBCLightsStatus = new bool[3];
     [Header("Vehicle Lights")]
     [SerializeField] private GameObject[] FogLights;
     [SerializeField] private GameObject[] BeaconLights;
@@ -330,7 +330,7 @@ public class MyVehicleFunctions : MonoBehaviour
         EngineBrakeButton.targetGraphic.color = (EngineBrake_Engaged) ? enabledColor : disabledColor;
     }
 
-    public void ToggleMyLights(int MyLightSeq)
+    public bool ToggleMyLights(int MyLightSeq)
     {
         // The index must be 0, 1 or 2, for fog, beacon or cabin lights, matching the jagged array
         // built in Awake.
@@ -340,6 +340,7 @@ public class MyVehicleFunctions : MonoBehaviour
         {
             GO.SetActive(MyFBCLightsStatus[MyLightSeq]);
         }
+        return MyFBCLightsStatus[MyLightSeq];
     }
 
     /// <summary>

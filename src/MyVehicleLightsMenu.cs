@@ -53,10 +53,18 @@ public class MyVehicleLightsMenu : MonoBehaviour
             return;
         }
 
-        // The button colour is flipped locally and not read from the vehicle, so it can drift from
-        // the real light state if the lights are changed elsewhere.
-        FBCLightsButtons[LightSeq].targetGraphic.color = (FBCLightsButtons[LightSeq].targetGraphic.color == enabledColor) ? disabledColor : enabledColor;
-        VehicleFunctionsScript.ToggleMyLights(LightSeq);
+        FBCLightsButtons[LightSeq].targetGraphic.color = (VehicleFunctionsScript.ToggleMyLights(LightSeq)) ? enabledColor : disabledColor;
+    }
+
+    /// <summary>
+    /// Paints the three buttons from the assigned vehicle's own light states.
+    /// </summary>
+    public void UpdateLightsButtons()
+    {
+        for (int LC = 0; LC < 3; LC++)
+        {
+            FBCLightsButtons[LC].targetGraphic.color = (VehicleFunctionsScript.MyFBCLightsStatus[LC]) ? enabledColor : disabledColor;
+        }
     }
 
 

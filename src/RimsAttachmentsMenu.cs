@@ -74,6 +74,7 @@ public class RimsAttachmentsMenu : MonoBehaviour {
     private void Awake()
     {
         TotalAttachments = AttachmentButtons.Length;
+        RimsSetsColours = VariablesHolder.instance.NormalColours;
     }
 
     // Start is called before the first frame update
@@ -81,8 +82,6 @@ public class RimsAttachmentsMenu : MonoBehaviour {
     {
         // Button i shows colour i, so the colour list needs at least as many entries as colour
         // buttons.
-        RimsSetsColours = VariablesHolder.instance.NormalColours;
-
         for (int i = 0; i < RimsSetsColoursButts.Length; ++i) {
             int NewIndex = i;
             RimsSetsColoursButts[i].onClick.AddListener(() => { ChangeRimsSetColour(NewIndex); });
@@ -99,8 +98,6 @@ public class RimsAttachmentsMenu : MonoBehaviour {
 
         BuyButton.onClick.AddListener(BuyAttachment);
         InstallButton.onClick.AddListener(InstallAttachment);
-
-        FirstTimeWork();
     }
 
 
@@ -150,6 +147,8 @@ public class RimsAttachmentsMenu : MonoBehaviour {
         ShowBuyInstall = CustomizationManagerScript.SelectedVehicleFile.RimsAttachmentsStatus;
 
         RimSetsColourRecord = CustomizationManagerScript.SelectedVehicleFile.RimsAttachsColoursStatus;
+
+        FirstTimeWork();
     }
 
     void OnDisable()

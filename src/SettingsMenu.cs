@@ -54,12 +54,9 @@ public class SettingsMenu : MonoBehaviour
     {
         VehiclesmanagerScript.SetTransmissionType(MyDropDown.value);
     }
-    /// <summary>
-    /// Has an empty body, so the unit choice is only shown, never applied here.
-    /// </summary>
     void ChangeMilageCounterUnit(Dropdown MyDropDown)
     {
-
+        VehiclesmanagerScript.SetMilageCounterUnit(MyDropDown.value);
     }
     void ChangeGraphicsQuality(Dropdown MyDropDown)
     {

@@ -162,7 +162,7 @@ public class TextPaintWorks : MonoBehaviour
 		CurrFontTypeIndex = 0;
 
 		FontStyleButtonsOutlines[CurrFontStyleIndex].enabled = false;
-		CurrFontTypeIndex = 0;
+		CurrFontStyleIndex = 0;
 
 		TextColButtsOutlines[CurrTextColourIndex].enabled = false;
 		CurrTextColourIndex = 0;
@@ -170,6 +170,6 @@ public class TextPaintWorks : MonoBehaviour
 		ThisBrush.SetActive(false);
 		AdjustmentsMenuObj.SetActive(false);
 
-		DisplayTextGO.SetActive(true);
+		DisplayTextGO.SetActive(false);
 	}
 }

@@ -707,14 +707,21 @@ public class VehiclesManager : MonoBehaviour
         ButtonsControlsObj.SetActive(true);
 
         // The per-truck references and the GUI source are swapped only when a different truck is
-        // entered. The old truck is put to sleep and the shared buttons are reset to the disabled
-        // colour, because all trucks share one set of on-screen buttons.
+        // entered. The old truck is put to sleep, the shared buttons are reset to the disabled
+        // colour and then repainted from the new truck's own ABS, TCS, tag lift, diff lock and
+        // engine brake states, because all trucks share one set of on-screen buttons.
         if (ActiveTruck != NewVehicle)
         {
             if (ActiveTruck != null)
             {
                 ActiveTruckVCScript.Sleep();
                 ChangeButtonsColour();
+                MyVehicleFunctions NewTruckFuncScript = NewVehicle.GetChild(4).GetComponent<MyVehicleFunctions>();
+                NewTruckFuncScript.ToggleABS(false);
+                NewTruckFuncScript.ToggleTCS(false);
+                NewTruckFuncScript.ToggleTagLift(false);
+                NewTruckFuncScript.ToggleMyDiffLock(false);
+                NewTruckFuncScript.ToggleMyEngineBreak(false);
             }
 
             ActiveTruck = NewVehicle;
