@@ -9,7 +9,7 @@ namespace UnityEngine.EventSystems
     {
         public virtual bool IsActive()
         {
-            return enabled && gameObject.activeInHierarchy;
+            return isActiveAndEnabled;
         }
     }
 
