@@ -71,6 +71,7 @@ namespace TruckGame.Host
                 case "frames": Engine.Frames(Int(args[0])); return "";
                 case "wait": Engine.Frames(Mathf.CeilToInt(Float(args[0]) / 0.02f)); return "";
                 case "show": return Show(Find(args.Length > 0 ? args[0] : null));
+                case "where": Transform w = Find(args[0]).transform; return "at " + w.position + " euler " + w.eulerAngles + " local " + w.localPosition;
                 case "scene": return Engine.ActiveScene;
                 default: return "Error: unknown command '" + verb + "'";
             }
@@ -165,7 +166,12 @@ namespace TruckGame.Host
                 case Button b: return (b.interactable ? "" : "disabled ") + (b.targetGraphic != null ? "colour=" + (Color32)b.targetGraphic.color : "");
                 case Image i when i.GetComponent<Button>() == null: return i.fillAmount < 1f ? "fill=" + i.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "colour=" + (Color32)i.color;
                 case Outline o: return o.enabled ? "outlined" : null;
-                case Transform t when t.parent == null: return "at " + t.position;
+                case PELLANOR.VehiclePhysics2.VehicleGUI.DashLight l: return l.Active ? "lit" : null;
+                case PELLANOR.VehiclePhysics2.VehicleGUI.DigitalGauge g: return "value=" + (string.IsNullOrEmpty(g.stringValue) ? g.numericalValue.ToString("0.#", CultureInfo.InvariantCulture) : g.stringValue);
+                case PELLANOR.VehiclePhysics2.VehicleGUI.AnalogGauge g: return "value=" + g.Value.ToString("0.##", CultureInfo.InvariantCulture);
+                case AudioSource a: return a.isPlaying ? "sound=" + (a.clip != null ? a.clip.name : a.name) : null;
+                case Light l: return "intensity=" + l.intensity.ToString("0.##", CultureInfo.InvariantCulture);
+                case Transform t when t.parent == null || t.GetComponent<Rigidbody>() != null || t.GetComponent<Collider>() != null: return "at " + t.position;
                 default: return null;
             }
         }

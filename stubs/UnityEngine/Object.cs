@@ -241,6 +241,7 @@ namespace UnityEngine
         readonly Stack<System.Collections.IEnumerator> stack = new Stack<System.Collections.IEnumerator>();
         object waitingOn;
         float resumeAt;
+        int ranInFrame = -1;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, System.Collections.IEnumerator routine)
@@ -266,8 +267,9 @@ namespace UnityEngine
         // as Unity runs a coroutine up to its first yield inside StartCoroutine.
         internal void Step(bool first)
         {
-            if (done) return;
+            if (done || (!first && ranInFrame == Time.frameCount)) return;
             if (!first && !Ready()) return;
+            ranInFrame = Time.frameCount;
             waitingOn = null;
             while (stack.Count > 0)
             {

@@ -330,7 +330,10 @@ namespace UnityEngine
         {
             if (isKinematic) return;
             velocity *= Mathf.Clamp01(1f - drag * dt);
-            transform.position += velocity * dt;
+            Vector3 p = transform.position + velocity * dt;
+            // No collision engine: the ground is the plane y = 0, and a body falling onto it stays there.
+            if (useGravity && p.y < 0f && transform.position.y >= 0f) { p.y = 0f; velocity.y = 0f; }
+            transform.position = p;
         }
     }
 
