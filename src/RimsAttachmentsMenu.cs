@@ -148,6 +148,8 @@ public class RimsAttachmentsMenu : MonoBehaviour {
 
         RimSetsColourRecord = CustomizationManagerScript.SelectedVehicleFile.RimsAttachsColoursStatus;
 
+        // The last vehicle's fitted rim button was left highlighted on close.
+        AttachmentButtons[AlreadyInstalledPart].targetGraphic.color = disabledColour;
         FirstTimeWork();
     }
 
