@@ -344,7 +344,7 @@ namespace UnityEngine
         }
 
         internal static bool Serialized(System.Reflection.FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized &&
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) &&
             (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.Name.Contains("k__BackingField");
 
         static IEnumerable<System.Reflection.FieldInfo> Fields(Type t)
@@ -367,8 +367,10 @@ namespace UnityEngine
             if (t.IsArray) return Copyable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t)) return false;
-            return t.IsSerializable && !t.IsAbstract || t.IsValueType || (t.IsAbstract && t.IsSerializable);
+            return Marked(t) || t.IsValueType;
         }
+
+        static bool Marked(Type t) => t.IsDefined(typeof(SerializableAttribute), false);
 
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
         {
@@ -388,7 +390,7 @@ namespace UnityEngine
                 foreach (object item in list) n.Add(CopyValue(item, map, depth + 1));
                 return n;
             }
-            if (depth > 7 || !t.IsSerializable) return t.IsValueType ? v : null;
+            if (depth > 7 || !Marked(t)) return t.IsValueType ? v : null;
             object copy = t.IsValueType ? v : Activator.CreateInstance(t, true);
             foreach (var f in Fields(t))
                 if (Copyable(f.FieldType)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
