@@ -12,7 +12,7 @@ namespace TruckGame.Host
 {
     public static class CustomizationScene
     {
-        const int QuickColours = 12, LightColours = 8, RimColours = 8, WheelColours = 4, BrushColours = 8, Pictures = 3;
+        const int QuickColours = 12, LightColours = 8, RimColours = 8, BrushColours = 8, Pictures = 3;
 
         static CustomizationSceneManager manager;
         static Text cash;
@@ -21,13 +21,7 @@ namespace TruckGame.Host
         public static void Build()
         {
             // First, so its Awake sets the instance before the manager's Awake reads it.
-            VariablesHolder vars = Add<VariablesHolder>("VariablesHolder", null);
-            vars.NormalColours = Palette(50, 0);
-            vars.VehicleLightsColours = Palette(50, 7);
-            vars.EUBodyAttachmentsMatsList = BodyMats("EU");
-            vars.USABodyAttachmentsMatsList = BodyMats("USA");
-            vars.SteeringWheelMaterials = Enumerable.Range(0, VehicleKit.SteeringWheels)
-                .Select(w => new SteeringWheelMats { EachWheelsColMats = Mats("SteeringWheel" + w + "Colour", WheelColours) }).ToArray();
+            VariablesHolder vars = VehicleKit.Holder();
             manager = Add<CustomizationSceneManager>("Manager", null);
             vars.CustomizationManagerScript = manager;
 
@@ -109,7 +103,7 @@ namespace TruckGame.Host
             ColourChoice(rims, "RimsSetsColMenuButtsObj", "RimsSetsColoursButts", "RimsSetsColButtsOutlines", Names("Colour", RimColours));
             Transform cab = UI("Cab", attachments).transform, lights = UI("Lights", attachments).transform;
             InteriorAttachmentsMenu wheel = BuyMenu<InteriorAttachmentsMenu>("SteeringWheel", cab, "Wheel", VehicleKit.SteeringWheels, "AttachmentButtons", "AttachmentPrices", "AttachmentPriceText", new[] { 0, 800, 1200 });
-            ColourChoice(wheel, "SteerWheelColMenuButtsObj", "SteerWheelColMatButts", "SteerWheelColMatButtsOutlines", Names("Colour", WheelColours));
+            ColourChoice(wheel, "SteerWheelColMenuButtsObj", "SteerWheelColMatButts", "SteerWheelColMatButtsOutlines", Names("Colour", VehicleKit.WheelColours));
             InteriorAttachmentsMenu dash = BuyMenu<InteriorAttachmentsMenu>("Dashboard", cab, "Dash", VehicleKit.Dashboards, "AttachmentButtons", "AttachmentPrices", "AttachmentPriceText", new[] { 0, 600, 900 });
             Set(dash, "ThisMenuSeq", 1);
             dash.InteriorAttachmentType = InteriorAttachmentsMenu.AttachmentType.DashBoardAttachment;
@@ -134,7 +128,7 @@ namespace TruckGame.Host
             Button[] quickColours = Buttons(colours, Names("Colour", QuickColours));
             Set(quick, "AllColourButtons", quickColours);
             Set(quick, "AllColourButtsOutLines", Outlines(quickColours));
-            Set(quick, "SpecularColours", Palette(QuickColours, 3));
+            Set(quick, "SpecularColours", VehicleKit.Palette(QuickColours, 3));
             BuyInstall(quick, colours);
             Set(quick, "ColoursPriceText", Text("Price", colours.Find("Buy")));
 
@@ -418,13 +412,8 @@ namespace TruckGame.Host
             return o;
         }).ToArray();
 
-        static Color32[] Palette(int count, int seed) => Enumerable.Range(0, count)
-            .Select(i => new Color32((byte)(i * 53 + seed * 31), (byte)(i * 97 + seed * 17), (byte)(i * 151 + seed * 7), 255)).ToArray();
 
-        static Material[] Mats(string prefix, int count) => Names(prefix, count).Select(Mat).ToArray();
 
-        static BodyAttachmentsMats[] BodyMats(string origin) => VehicleKit.BodySections
-            .Select(s => new BodyAttachmentsMats { ChromeMaterials = Mats(origin + s + "Chrome", VehicleKit.Options), BlackMaterials = Mats(origin + s + "Black", VehicleKit.Options) }).ToArray();
 
         // A plain white picture, so a stamped decal shows its brush colour.
         static Texture2D Picture(string name)

@@ -25,7 +25,7 @@ namespace TruckGame.Host
         {
             QualitySettings.renderPipeline = new UniversalRenderPipelineAsset { name = "URP" };
             // First root: its Awake sets VariablesHolder.instance before the vehicles' organizers read it.
-            Holder();
+            VehicleKit.Holder();
 
             // The world: sun, city lights, trees, their shadow and vegetation groups, sites and delivery bays.
             Light sun = Add<Light>("Sun", null);
@@ -119,8 +119,8 @@ namespace TruckGame.Host
 
             GameObject tests = Obj("Tests");
             ColourTesting colours = Add<ColourTesting>(tests);
-            colours.NormalColour = Palette(4, 0);
-            colours.SpecularColour = Palette(4, 1);
+            colours.NormalColour = VehicleKit.Palette(4, 0);
+            colours.SpecularColour = VehicleKit.Palette(4, 1);
             ArraysAndListsTest listA = Add<ArraysAndListsTest>("ListA", tests.transform);
             listA.ItsFirstElement = true;
             listA.MyArray = new[] { 1, 2, 3 };
@@ -237,36 +237,6 @@ namespace TruckGame.Host
                 "VipersButtonColours", new[] { new Color32(76, 175, 80, 255), new Color32(255, 193, 7, 255), new Color32(244, 67, 54, 255), new Color32(255, 255, 255, 255) });
             Set(gui, "VehiclesManagerScript", vm);
             foreach (Transform bay in bayPoints) Set(Add<DeliveryBayCheck>(bay.gameObject), "VehiclesMangScript", vm);
-        }
-
-        // The shared palettes and material lists, the same as the garage's (one prefab in the editor, in both scenes).
-        static void Holder()
-        {
-            VariablesHolder holder = Add<VariablesHolder>(Obj("VariablesHolder"));
-            holder.NormalColours = Palette(50, 0);
-            holder.VehicleLightsColours = Palette(50, 7);
-            holder.EUBodyAttachmentsMatsList = BodyMats("EU");
-            holder.USABodyAttachmentsMatsList = BodyMats("USA");
-            holder.SteeringWheelMaterials = new SteeringWheelMats[VehicleKit.SteeringWheels];
-            for (int w = 0; w < holder.SteeringWheelMaterials.Length; w++)
-                holder.SteeringWheelMaterials[w] = new SteeringWheelMats { EachWheelsColMats = Mats("SteeringWheel" + w + "Colour", 4) };
-        }
-
-        static BodyAttachmentsMats[] BodyMats(string origin) => System.Array.ConvertAll(VehicleKit.BodySections, s =>
-            new BodyAttachmentsMats { ChromeMaterials = Mats(origin + s + "Chrome", VehicleKit.Options), BlackMaterials = Mats(origin + s + "Black", VehicleKit.Options) });
-
-        static Material[] Mats(string prefix, int count)
-        {
-            Material[] mats = new Material[count];
-            for (int i = 0; i < count; i++) mats[i] = Mat(prefix + i);
-            return mats;
-        }
-
-        static Color32[] Palette(int count, int seed)
-        {
-            Color32[] colours = new Color32[count];
-            for (int i = 0; i < count; i++) colours[i] = new Color32((byte)(i * 53 + seed * 31), (byte)(i * 97 + seed * 17), (byte)(i * 151 + seed * 7), 255);
-            return colours;
         }
 
         // A truck prefab: the shared body (children 0-3), the vehicle physics on the root, then 4 cab functions and

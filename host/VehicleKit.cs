@@ -1,6 +1,7 @@
 // The body every truck and trailer prefab has, in both scenes, as the Unity editor would have held it: child 0
 // parts, 1 attachments, 2 paints, 3 damage handler, and VehicleProfiles on the root. Each scene adds its own
 // children from index 4. Art is blank placeholders.
+using System.Linq;
 using UnityEngine;
 using static TruckGame.Host.SceneKit;
 
@@ -15,7 +16,7 @@ namespace TruckGame.Host
         public static readonly string[] TrailerNames = { "TR0_EU", "TR1_US" };
         // Body sections in BodyAttachmentsMenu.AttachmentSectionType order; each holds Options parts (0 the stock one).
         public static readonly string[] BodySections = { "Front", "Sides", "WindScreen", "DriveCabRoof", "Exhaust", "Hood", "SleepCabRoof" };
-        public const int Options = 3, RimSets = 3, SteeringWheels = 3, Dashboards = 3, InteriorLights = 2;
+        public const int Options = 3, RimSets = 3, SteeringWheels = 3, WheelColours = 4, Dashboards = 3, InteriorLights = 2;
         public static readonly string[] ExteriorLights = { "HeadLights", "FogLights", "SideLights" };
         // Tyre textures are assets shared by every vehicle and the garage's tyres menu.
         public static readonly Texture[] TyreTextures = { Tex("Tyres0"), Tex("Tyres1"), Tex("Tyres2") };
@@ -166,5 +167,27 @@ namespace TruckGame.Host
             damage.VehicleLights = damageLights;
             return root;
         }
+
+        // The shared palettes and material lists (one prefab in the editor, in both scenes). It is each scene's first
+        // root, so its Awake sets the instance before the managers and organizers read it.
+        public static VariablesHolder Holder()
+        {
+            VariablesHolder holder = Obj("VariablesHolder").AddComponent<VariablesHolder>();
+            holder.NormalColours = Palette(50, 0);
+            holder.VehicleLightsColours = Palette(50, 7);
+            holder.EUBodyAttachmentsMatsList = BodyMats("EU");
+            holder.USABodyAttachmentsMatsList = BodyMats("USA");
+            holder.SteeringWheelMaterials = Enumerable.Range(0, SteeringWheels)
+                .Select(w => new SteeringWheelMats { EachWheelsColMats = Mats("SteeringWheel" + w + "Colour", WheelColours) }).ToArray();
+            return holder;
+        }
+
+        public static Color32[] Palette(int count, int seed) => Enumerable.Range(0, count)
+            .Select(i => new Color32((byte)(i * 53 + seed * 31), (byte)(i * 97 + seed * 17), (byte)(i * 151 + seed * 7), 255)).ToArray();
+
+        public static Material[] Mats(string prefix, int count) => Enumerable.Range(0, count).Select(i => Mat(prefix + i)).ToArray();
+
+        static BodyAttachmentsMats[] BodyMats(string origin) => BodySections
+            .Select(s => new BodyAttachmentsMats { ChromeMaterials = Mats(origin + s + "Chrome", Options), BlackMaterials = Mats(origin + s + "Black", Options) }).ToArray();
     }
 }

@@ -139,7 +139,7 @@ namespace TruckGame.Tests
             Start();
             EnterGarage();
             Do("click Canvas/MenuButtons/Shop");
-            // Every vehicle of these lists is owned: Next and Previous stay on it with the owned label (H1).
+            // Every vehicle of these lists is owned: Next and Previous stay on it with the owned label.
             foreach (string step in new[] { "click Canvas/Browse/Next", "click Canvas/Browse/Previous", "click Canvas/Shop/Trailers", "click Canvas/Browse/Next" })
             {
                 Do(step);

@@ -181,7 +181,7 @@ namespace TruckGame.Tests
                 "click " + menu + "Lights/HeadLights/Colour3");
             Assert.Equal("$200", TextOf(menu + "Lights/HeadLights/Buy/Price"));
             Do("click " + menu + "Lights/HeadLights/Buy", "click " + menu + "Lights/HeadLights/Install");
-            // Sides, seen on the first visit, bought on the second (H3).
+            // Sides, seen on the first visit, bought on the second.
             Do("click Canvas/Close", "click Canvas/MenuButtons/Attachments", "click " + truck + "Exterior/BodyEU/Sides",
                 "click " + menu + "EU/Sides/Part2", "click " + menu + "EU/Sides/Buy", "click " + menu + "EU/Sides/Install");
             Reenter();
@@ -221,7 +221,7 @@ namespace TruckGame.Tests
             Own(999999999, new[] { 0, 2 }, new int[0]);
             Start();
             EnterGarage();
-            // Menu 1 on the first truck leaves its file as the manager's; menu 0 must take the shown truck's (H4).
+            // Menu 1 on the first truck leaves its file as the manager's; menu 0 must take the shown truck's.
             Do("click Canvas/MenuButtons/Colours", "click Canvas/Close", "click Canvas/Browse/Next");
             Assert.True(Shown("NN2_8X4"));
             string tyres = "Canvas/PartsMenu/TyresMenu/";
@@ -320,7 +320,7 @@ namespace TruckGame.Tests
             {
                 Do("click Canvas/MenuButtons/" + refused);
                 Assert.False(Shown("Canvas/" + (refused == "Attachments" ? "AttachmentsMenu" : refused == "Colours" ? "ColoursMenu" : "PaintShop")));
-                // The damaged truck stays on screen with its repair price (H8).
+                // The damaged truck stays on screen with its repair price.
                 Assert.True(Shown("NN2_8X4"));
                 Assert.False(Shown("NN0_4X2"));
                 Assert.True(Shown("Canvas/Repair"));

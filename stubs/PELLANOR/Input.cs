@@ -1,6 +1,6 @@
 // Stand-in for the vehicle-physics asset (PELLANOR Vehicle Physics 2): the vehicle's input and the
 // on-screen (mobile) input provider, plus the asset's MobileInputButton.
-// A plain vehicle, not a physics engine; see DESIGN.md, "The vehicle-physics stand-in".
+// A plain vehicle, not a physics engine.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

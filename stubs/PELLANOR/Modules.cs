@@ -1,7 +1,7 @@
 // Stand-in for the vehicle-physics asset (PELLANOR Vehicle Physics 2): the vehicle modules (ABS, TCS,
 // fuel, cruise control, trailer hitch) and their wrapper components. They keep the state the
 // project sets and reads; the controller uses the fuel, the cruise control and the hitch.
-// A plain vehicle, not a physics engine; see DESIGN.md, "The vehicle-physics stand-in".
+// A plain vehicle, not a physics engine.
 using PELLANOR.Common.Input;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 // Stand-in for the vehicle-physics asset (PELLANOR Vehicle Physics 2): the Vehicle base class.
-// A plain vehicle, not a physics engine; see DESIGN.md, "The vehicle-physics stand-in".
+// A plain vehicle, not a physics engine.
 using UnityEngine;
 
 namespace PELLANOR

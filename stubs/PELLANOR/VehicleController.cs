@@ -1,5 +1,5 @@
 // Stand-in for the vehicle-physics asset (PELLANOR Vehicle Physics 2): the vehicle controller.
-// A plain vehicle, not a physics engine; see DESIGN.md, "The vehicle-physics stand-in".
+// A plain vehicle, not a physics engine.
 // Each fixed step a running engine in gear under throttle speeds the truck up, brakes, handbrake
 // and drag slow it, and the body moves forward by its speed (turning by the steering input).
 using PELLANOR.Common.Input;
