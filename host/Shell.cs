@@ -42,16 +42,16 @@ namespace TruckGame.Host
         {
             switch (verb)
             {
-                case "click": Pointer<IPointerClickHandler>(args[0], (h, e) => h.OnPointerClick(e)); return Settle();
-                case "press": Pointer<IPointerDownHandler>(args[0], (h, e) => h.OnPointerDown(e)); return Settle();
-                case "release": Pointer<IPointerUpHandler>(args[0], (h, e) => h.OnPointerUp(e)); return Settle();
+                case "click": Pointer(args[0], ExecuteEvents.pointerClickHandler); return Settle();
+                case "press": Pointer(args[0], ExecuteEvents.pointerDownHandler); return Settle();
+                case "release": Pointer(args[0], ExecuteEvents.pointerUpHandler); return Settle();
                 case "select": Visible(args[0]).GetComponent<Dropdown>().value = Int(args[1]); return Settle();
                 case "slide": Visible(args[0]).GetComponent<Slider>().value = Float(args[1]); return Settle();
                 case "type":
                     Visible(args[0]).GetComponent<InputField>().text = line.Substring(line.IndexOf(args[0], StringComparison.Ordinal) + args[0].Length).Trim();
                     return Settle();
                 case "drag": Drag(Visible(args[0]), Float(args[1]), Float(args[2])); return Settle();
-                case "lift": Pointer<IPointerUpHandler>(args[0], (h, e) => h.OnPointerUp(e)); return Settle();
+                case "lift": Pointer(args[0], ExecuteEvents.pointerUpHandler); return Settle();
                 case "touch": Engine.Trigger("OnTriggerEnter", Find(args[0]), Find(args[1])); return Settle();
                 case "stay": Engine.Trigger("OnTriggerStay", Find(args[0]), Find(args[1])); return Settle();
                 case "leave": Engine.Trigger("OnTriggerExit", Find(args[0]), Find(args[1])); return Settle();
@@ -110,13 +110,11 @@ namespace TruckGame.Host
             return g;
         }
 
-        static void Pointer<T>(string path, Action<T, PointerEventData> send)
+        static void Pointer<T>(string path, ExecuteEvents.EventFunction<T> send) where T : IEventSystemHandler
         {
             GameObject g = Visible(path);
-            T[] handlers = g.GetComponents<T>();
-            if (handlers.Length == 0) throw new ArgumentException(path + " does not take that touch");
-            PointerEventData e = new PointerEventData(null) { position = Centre(g) };
-            foreach (T h in handlers) send(h, e);
+            if (!ExecuteEvents.Execute(g, new PointerEventData(null) { position = Centre(g) }, send))
+                throw new ArgumentException(path + " does not take that touch");
         }
 
         static Vector2 Centre(GameObject g) => new Vector2(g.transform.position.x, g.transform.position.y);
@@ -128,9 +126,9 @@ namespace TruckGame.Host
                 .GetValue(g.GetComponent<Joystick>()) as RectTransform;
             Vector2 start = ring.anchoredPosition;
             PointerEventData e = new PointerEventData(null) { position = start };
-            foreach (IPointerDownHandler h in g.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
+            ExecuteEvents.Execute(g, e, ExecuteEvents.pointerDownHandler);
             e.position = start + new Vector2(x * ring.sizeDelta.x / 2f, y * ring.sizeDelta.y / 2f);
-            foreach (IDragHandler h in g.GetComponents<IDragHandler>()) h.OnDrag(e);
+            ExecuteEvents.Execute(g, e, ExecuteEvents.dragHandler);
         }
 
         // The active objects under a path with what they show: texts, colours, values.

@@ -161,7 +161,7 @@ namespace TruckGame.Tests
             Assert.True(Shown("NN0_4X2"));
             Assert.False(Shown("Canvas/NoVehicle"));
         }
-            [Fact]
+        [Fact]
         public void AttachmentsBoughtAndInstalledAreSavedAndShownAfterAReload()
         {
             Own(999999999, new[] { 0 }, new int[0]);
@@ -215,7 +215,7 @@ namespace TruckGame.Tests
             Do("click " + truck + "Exterior/LightGroups/HeadLights");
             Assert.True(Get<Outline>(menu + "Lights/HeadLights/Colour3").enabled);
         }
-            [Fact]
+        [Fact]
         public void TyresBoughtForTheShownTruckAreInstalledAndSavedInItsOwnFile()
         {
             Own(999999999, new[] { 0, 2 }, new int[0]);
@@ -358,7 +358,7 @@ namespace TruckGame.Tests
             Assert.Equal(new byte[] { 115, 167, 33, 255 }, File("Truck0").CurrNormalColour);
             Assert.Equal(999999499, Cash());
         }
-            [Fact]
+        [Fact]
         public void PaintShopGalleryAppliesThePickedImageAndACancelledPickLeavesTheSlotEmpty()
         {
             Own(999999999, new[] { 0 }, new int[0], paintShop: true);
