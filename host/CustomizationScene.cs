@@ -422,8 +422,5 @@ namespace TruckGame.Host
             t.SetPixels32(Enumerable.Repeat(new Color32(255, 255, 255, 255), 256).ToArray());
             return t;
         }
-
-        static T Get<T>(object target, string field) =>
-            (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
 }

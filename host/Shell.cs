@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -122,8 +121,7 @@ namespace TruckGame.Host
         // A finger put down on a joystick's ring and moved to (x, y) of its reach, each in -1..1.
         static void Drag(GameObject g, float x, float y)
         {
-            RectTransform ring = typeof(Joystick).GetField("background", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(g.GetComponent<Joystick>()) as RectTransform;
+            RectTransform ring = SceneKit.Get<RectTransform>(g.GetComponent<Joystick>(), "background");
             Vector2 start = ring.anchoredPosition;
             PointerEventData e = new PointerEventData(null) { position = start };
             ExecuteEvents.Execute(g, e, ExecuteEvents.pointerDownHandler);

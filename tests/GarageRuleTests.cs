@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using TruckGame.Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -175,8 +174,7 @@ namespace TruckGame.Tests
             Assert.False(Shown("Brushes/TextBrush"));
             Assert.False(Get<Outline>(tab + "Italic").enabled);
             // The style index has no mark on screen of its own, so it is read from the tab.
-            FieldInfo style = typeof(TextPaintWorks).GetField("CurrFontStyleIndex", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.Equal(0, style.GetValue(Get<TextPaintWorks>("Canvas/PaintShop/TextTab")));
+            Assert.Equal(0, SceneKit.Get<int>(Get<TextPaintWorks>("Canvas/PaintShop/TextTab"), "CurrFontStyleIndex"));
         }
     }
 }
