@@ -69,7 +69,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool isAsset;
-        internal bool awoken;
         Transform own;
 
         public string tag = "Untagged";
