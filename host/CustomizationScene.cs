@@ -61,7 +61,7 @@ namespace TruckGame.Host
 
             // Menu 0: tyres, one menu for trucks and trailers, which PartsManager points at the shown vehicle.
             BuyPartsMenu partsMenu = parts.gameObject.AddComponent<BuyPartsMenu>();
-            GameObject truckParts = UI("Truck", parts), trailerParts = UI("Trailer", parts);
+            GameObject truckParts = UI("Truck", parts), trailerParts = UI("Trailer", parts, false);
             TyresAttachmentsMenu tyres = BuyMenu<TyresAttachmentsMenu>("TyresMenu", parts, "Tyre", 3, "TyresButtons", "TyresPrices", "TyresPriceText", new[] { 0, 700, 1100 });
             Set(tyres, "VehicleTyresSetsTextures", VehicleKit.TyreTextures);
             Set(partsMenu, "VehiclesPartsButtonsObjs", new[] { truckParts, trailerParts });
@@ -69,6 +69,9 @@ namespace TruckGame.Host
             Set(partsMenu, "TruckPartsMenus", new[] { tyres.gameObject });
             Set(partsMenu, "TrailersTyresMenuButton", Button("Tyres", trailerParts.transform));
             Set(partsMenu, "TrailersTyresMenu", tyres.gameObject);
+            // The list tabs also switch the parts buttons to that vehicle kind's.
+            vehicleTabs[0].onClick.AddListener(() => partsMenu.SelectNewMenu(0));
+            vehicleTabs[1].onClick.AddListener(() => partsMenu.SelectNewMenu(1));
 
             // Menu 1: body sections (a set of menus for EU trucks and one for USA trucks), rims, cab and lights.
             BuyAttachmentsMenu attachMenu = attachments.gameObject.AddComponent<BuyAttachmentsMenu>();

@@ -133,6 +133,9 @@ public class BodyAttachmentsMenu : MonoBehaviour
         if (!GotBodyAttachmentsMats)
             GetBodyAttachsColourMats();
 
+        // The last vehicle's fitted part button was left highlighted on close.
+        AttachmentButtons[InstalledPart].targetGraphic.color = disabledColour;
+
         // Only the first part with status 2 is taken as installed. If none has status 2,
         // InstalledPart and NewSelection stay at 0 and part 0 is shown.
         for (int i = 0; i < TotalAttachments; i++)

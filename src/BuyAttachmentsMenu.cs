@@ -195,6 +195,12 @@ public class BuyAttachmentsMenu : MonoBehaviour
         IntExtCameras[1] = currVehicleInteriorCam;
         TruckAttacsMangScript = truckAttachsMangScript;
         TrailersAttachsMangScript = trailerAttachsMangScript;
+        // The previous vehicle's button groups are hidden before this vehicle's are taken.
+        if (BodyAttachsButtsObject)
+        {
+            BodyAttachsButtsObject.SetActive(false);
+            ExtLightsAttachsButtsObject.SetActive(false);
+        }
         BodyAttachsButtsObject = bodyAttachsButtsObject;
         ExtLightsAttachsButtsObject = lightsAttachsButtsObject;
 

@@ -271,10 +271,11 @@ public class CustomizationSceneManager : MonoBehaviour
         VehicleStatus CurVehicleFile = SaveLoadSystem.LoadVehicleStatus(ThisVehicle.GetComponent<VehicleProfiles>().SaveLoadName);
         VehicleAttachments MyAttachments = ThisVehicle.GetChild(1).GetComponent<VehicleAttachments>();
 
-        // Filled before any ApplyActiveAttachments call so the saved statuses have parts to act
-        // on.
+        // Filled before any ApplyActiveAttachments or ApplyActiveParts call so the saved statuses
+        // have parts to act on.
         MyAttachments.FillAttachmentsParts();
         VehicleParts MyParts = ThisVehicle.GetChild(0).GetComponent<VehicleParts>();
+        MyParts.FillVehicleParts();
 
         if (ThisIsATruck)
         {
@@ -474,7 +475,6 @@ public class CustomizationSceneManager : MonoBehaviour
     public void AssignNewListToSelector(GameObject[] MyNewList)
     {
         DisablePreviousVehicle();
-        RepairVehicleBodyButtonGO.SetActive(false);
         SelectedVehiclesList = MyNewList;
         TotalVehiclesInSelectedList = SelectedVehiclesList.Length;
         IntToCompareArrayIndex = TotalVehiclesInSelectedList - 1;
@@ -500,7 +500,6 @@ public class CustomizationSceneManager : MonoBehaviour
     void OperateVehiclesList(int NextOrPrevious)
     {
         DisablePreviousVehicle();
-        RepairVehicleBodyButtonGO.SetActive(false);
 
         VehicleIndexInSelectedList += NextOrPrevious;
 
@@ -552,6 +551,8 @@ public class CustomizationSceneManager : MonoBehaviour
         {
             SelectedVehicle.SetActive(false);
         }
+        // The repair button belongs to the vehicle that was shown.
+        RepairVehicleBodyButtonGO.SetActive(false);
         // Only customization menus have a required object and a vehicle file to save.
         if (ActiveMenuIndex < 4)
         {

@@ -148,6 +148,7 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
 
     /// <summary>
     /// Starts the preview on the part marked 2 (fitted). If none is marked, selection stays 0.
+    /// The buttons are set even when the fitted part is the one already shown.
     /// </summary>
     void FirstTimeWork() {
         for (int i = 0; i < TotalAttachments; i++) {
@@ -158,7 +159,8 @@ public class InteriorAttachmentsMenu : MonoBehaviour {
             }
         }
 
-        ShowAttachment(NewSelection);
+        EnableDisableButtons(ShowBuyInstall[NewSelection]);
+        SelectedAttachmentWork();
     }
 
 

@@ -54,7 +54,7 @@ public class VehicleParts : MonoBehaviour
 
     }
     //*****************************************************************************************
-    private void FillVehicleParts()
+    public void FillVehicleParts()
     {
 
         //mech parts

@@ -64,8 +64,11 @@ namespace TruckGame.Tests
             Do("click " + front + "Buy");
             Assert.False(Shown(front + "Buy"));
             Assert.True(Shown(front + "Install"));
-            Do("click Canvas/AttachmentsMenu/Truck/Inside", "click Canvas/AttachmentsMenu/Truck/Interior/Dashboard",
-                "click " + dash + "Dash1", "click " + dash + "Buy", "click " + dash + "Install", "click Canvas/Close");
+            // The stock part is fitted: its first open offers neither Buy nor Install.
+            Do("click Canvas/AttachmentsMenu/Truck/Inside", "click Canvas/AttachmentsMenu/Truck/Interior/Dashboard");
+            Assert.False(Shown(dash + "Buy"));
+            Assert.False(Shown(dash + "Install"));
+            Do("click " + dash + "Dash1", "click " + dash + "Buy", "click " + dash + "Install", "click Canvas/Close");
             Assert.Equal(new[] { 2, 1, 0 }, File("Truck0").BodyAttachmentsStatus[0].Take(3));
             Assert.Equal(new[] { 1, 2, 0 }, File("Truck0").InteriorAttachmentsStatus[1].Take(3));
 
@@ -129,6 +132,10 @@ namespace TruckGame.Tests
             Assert.True(Shown("UU4_4X2"));
             Assert.False(Shown("Canvas/ColoursMenu"));
             Assert.Equal("$1,250", TextOf("Canvas/Repair/Cost"));
+            // No trailer is owned: the empty list shows no repair button.
+            Do("click Canvas/VehicleTabs/Trailers");
+            Assert.True(Shown("Canvas/NoVehicle"));
+            Assert.False(Shown("Canvas/Repair"));
         }
 
         [Fact]

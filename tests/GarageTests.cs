@@ -84,14 +84,19 @@ namespace TruckGame.Tests
             Assert.Equal(new Color32(10, 20, 30, 255), Paint("NN2_8X4"));
 
             Transform camera = Find("Camera").transform, turntable = Find("Turntable").transform;
+            Assert.True(Shown("Canvas/PartsMenu/Truck"));
             Do("click Canvas/VehicleTabs/Trailers", "frames 1");
             Assert.False(Shown("NN2_8X4"));
             Assert.True(Shown("TR1_US"));
+            Assert.True(Shown("Canvas/PartsMenu/Trailer"));
+            Assert.False(Shown("Canvas/PartsMenu/Truck"));
             Assert.Equal(20f, Vector3.Distance(camera.position, turntable.position), 3);
 
             Do("click Canvas/VehicleTabs/Trucks", "frames 1");
             Assert.True(Shown("NN0_4X2"));
             Assert.False(Shown("TR1_US"));
+            Assert.True(Shown("Canvas/PartsMenu/Truck"));
+            Assert.False(Shown("Canvas/PartsMenu/Trailer"));
             Vector3 before = camera.position;
             Do("swipe 100 0");
             Assert.NotEqual(before, camera.position);
@@ -238,7 +243,9 @@ namespace TruckGame.Tests
             Assert.Equal(new[] { 1, 0, 2 }, File("Truck2").VehicleTyresStatus.Take(3));
             Assert.Equal(new[] { 2, 0, 0 }, File("Truck0").VehicleTyresStatus.Take(3));
             Assert.Equal(999999999 - 1100, Cash());
-            Do("click Canvas/Browse/Next", "click Canvas/MenuButtons/Parts", "click Canvas/PartsMenu/Truck/Tyres");
+            Do("click Canvas/Browse/Next");
+            Assert.Equal("Tyres2", Get<Renderer>("NN2_8X4/Attachments/Wheel0/Tyre").sharedMaterial.mainTexture.name);
+            Do("click Canvas/MenuButtons/Parts", "click Canvas/PartsMenu/Truck/Tyres");
             Assert.False(Shown(tyres + "Price"));
             Assert.False(Get<Button>(tyres + "Buy").enabled);
             Assert.False(Get<Button>(tyres + "Install").enabled);
@@ -386,10 +393,12 @@ namespace TruckGame.Tests
         }
 
         [Fact]
-        public void RimsAndInteriorMenusOnASecondTruckStartFromItsOwnFittedPart()
+        public void AttachmentMenusOnAnotherTruckStartFromItsOwnFittedPartsAndButtons()
         {
-            Own(999999999, new[] { 0, 2 }, new int[0]);
+            Own(999999999, new[] { 0, 1, 2 }, new int[0]);
             VehicleStatus first = File("Truck0");
+            first.BodyAttachmentsStatus[1][0] = 1;
+            first.BodyAttachmentsStatus[1][2] = 2;
             first.RimsAttachmentsStatus[0] = 1;
             first.RimsAttachmentsStatus[2] = 2;
             first.InteriorAttachmentsStatus[0][0] = 1;
@@ -402,7 +411,16 @@ namespace TruckGame.Tests
             Assert.Equal(Green, Colour(menu + "RimsMenu/Rim2"));
             Do("click " + menu + "Truck/Inside", "click " + menu + "Truck/Interior/SteeringWheel");
             Assert.Equal(Green, Colour(wheel + "Wheel2"));
-            Do("click Canvas/Close", "click Canvas/Browse/Next", "click Canvas/MenuButtons/Attachments", "click " + menu + "Rims");
+            // The USA truck shows its own body buttons only, then the second EU truck its own fitted side.
+            Do("click Canvas/Close", "click Canvas/Browse/Next", "click Canvas/MenuButtons/Attachments");
+            Assert.True(Shown(menu + "Truck/Exterior/BodyUSA"));
+            Assert.False(Shown(menu + "Truck/Exterior/BodyEU"));
+            Do("click Canvas/Close", "click Canvas/Browse/Next", "click Canvas/Browse/Next", "click Canvas/MenuButtons/Attachments",
+                "click " + menu + "Truck/Outside", "click " + menu + "Truck/Exterior/BodyEU/Sides");
+            Assert.False(Shown(menu + "Truck/Exterior/BodyUSA"));
+            Assert.Equal(Green, Colour(menu + "EU/Sides/Part0"));
+            Assert.NotEqual(Green, Colour(menu + "EU/Sides/Part2"));
+            Do("click " + menu + "Rims");
 
             Assert.Equal(Green, Colour(menu + "RimsMenu/Rim0"));
             // Read now, checked last: the first truck's fitted rim must not stay highlighted here.
@@ -422,7 +440,7 @@ namespace TruckGame.Tests
             Assert.Equal(new[] { 1, 2, 0 }, second.RimsAttachmentsStatus.Take(3));
             Assert.Equal(new[] { 1, 2, 0 }, second.InteriorAttachmentsStatus[0].Take(3));
             Assert.Equal(new[] { 1, 0, 2 }, File("Truck0").RimsAttachmentsStatus.Take(3));
-            Do("click Canvas/Browse/Next");
+            Do("click Canvas/Browse/Next", "click Canvas/Browse/Next");
             Assert.True(Shown("NN2_8X4/Attachments/Wheel0/Rim1"));
             Assert.True(Shown("NN2_8X4/Attachments/Interior/SteeringWheel1"));
             Assert.False(Shown("NN2_8X4/Attachments/Interior/SteeringWheel0"));
