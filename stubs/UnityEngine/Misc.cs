@@ -1,5 +1,5 @@
-// Stand-in for Unity's engine (UnityEngine): time, logging, the data folder and PlayerPrefs, touch input,
-// inspector attributes, scene loading and UnityEvents.
+// Stand-in for Unity's engine (UnityEngine): time, logging, the data folder and PlayerPrefs, the screen and
+// touch input, inspector attributes, scene loading and UnityEvents.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -98,6 +98,13 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
+    }
+
+    // The phone's screen, in pixels: the touches the host hands in are on it.
+    public static class Screen
+    {
+        public static int width => 1000;
+        public static int height => 1000;
     }
 
     // The touches of this frame, handed in by the host (the phone's touch screen).
