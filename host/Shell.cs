@@ -55,7 +55,10 @@ namespace TruckGame.Host
                 case "stay": Engine.Trigger("OnTriggerStay", Find(args[0]), Find(args[1])); return Settle();
                 case "leave": Engine.Trigger("OnTriggerExit", Find(args[0]), Find(args[1])); return Settle();
                 case "swipe":
-                    Input.SetTouches(new Touch { position = new Vector2(500, 500), deltaPosition = new Vector2(Float(args[0]), Float(args[1])), phase = TouchPhase.Moved });
+                    // One finger moved by DX, DY from X, Y (the screen's centre when left out).
+                    Vector2 move = new Vector2(Float(args[0]), Float(args[1]));
+                    Vector2 from = args.Length > 3 ? new Vector2(Float(args[2]), Float(args[3])) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+                    Input.SetTouches(new Touch { position = from + move, deltaPosition = move, phase = TouchPhase.Moved });
                     Engine.Frame();
                     Input.SetTouches();
                     return "";
