@@ -358,8 +358,9 @@ namespace TruckGame.Host
             Set(m, "RejectPurchaseMenu", reject);
         }
 
-        // A paint-shop tab: its choice buttons, its brush (a sphere for colours and patterns, else a decal that
-        // Apply stamps), radius and a second slider, and the adjustments panel.
+        // A paint-shop tab: its choice buttons, its brush (a hit screen with a sphere that the finger paints with
+        // for colours and patterns, else with a decal that Apply stamps), radius and a second slider, and the
+        // adjustments panel.
         static T Tab<T>(GameObject tab, Transform brushes, SkinMakerMenu parent, string parentField, string buttons, string outlines, string[] names, string slider) where T : MonoBehaviour
         {
             T m = tab.AddComponent<T>();
@@ -369,11 +370,12 @@ namespace TruckGame.Host
             Set(m, outlines, Outlines(b));
             GameObject brush = Obj(tab.name.Replace("Tab", "Brush"), brushes, false);
             bool sphere = slider == "OpacitySlider";
+            P3dHitScreen hit = brush.AddComponent<P3dHitScreen>();
             if (sphere) Set(m, "ThisBrushScript", brush.AddComponent<P3dPaintSphere>());
             else
             {
                 Set(m, "ThisBrushDecalScript", brush.AddComponent<P3dPaintDecal>());
-                Set(m, "ThisBrushHitScript", brush.AddComponent<P3dHitScreen>());
+                Set(m, "ThisBrushHitScript", hit);
             }
             Set(m, "ThisBrush", brush);
             GameObject adjust = UI("Adjust", tab.transform, false);

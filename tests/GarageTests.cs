@@ -267,7 +267,7 @@ namespace TruckGame.Tests
         }
 
         [Fact]
-        public void PaintShopIsBoughtAndASavedDecalSkinIsShownAfterAReload()
+        public void PaintShopIsBoughtAndASavedSkinOfStrokesAndADecalIsShownAfterAReload()
         {
             Own(999999999, new[] { 0 }, new int[0]);
             Start();
@@ -282,7 +282,13 @@ namespace TruckGame.Tests
             Assert.Equal("$999,949,999", TextOf("Canvas/Cash"));
             Assert.True(SaveLoadSystem.LoadPlayerStatus().purchasedPaintShop);
 
-            Do("click Canvas/MenuButtons/PaintShop", "click Canvas/PaintShop/Tabs/Decal", "click Canvas/PaintShop/DecalTab/Decal1");
+            // Half-opacity colour strokes at three places (screen 1000 x 1000 over the 256 x 256 skin), a narrower
+            // pattern stroke over the start of the third.
+            string colour = "Canvas/PaintShop/ColourTab/", pattern = "Canvas/PaintShop/PatternTab/";
+            Do("click Canvas/MenuButtons/PaintShop", "click " + colour + "Colour3", "slide " + colour + "Adjust/Opacity 0.5",
+                "swipe 100 0 100 100", "swipe 0 100 800 700", "swipe 100 0 100 900", "click Canvas/PaintShop/Tabs/Pattern",
+                "click " + pattern + "Pattern2", "slide " + pattern + "Adjust/Radius 0.05", "swipe 20 0 100 900");
+            Do("click Canvas/PaintShop/Tabs/Decal", "click Canvas/PaintShop/DecalTab/Decal1");
             // While a brush is up the camera stays still; the rotate button frees it again.
             Transform camera = Find("Camera").transform;
             Vector3 before = camera.position;
@@ -303,7 +309,14 @@ namespace TruckGame.Tests
             Assert.Equal(new Color32(159, 35, 197, 255), (Color32)picture.GetPixel(128, 128));
             Assert.Equal(new Color32(255, 255, 255, 255), (Color32)picture.GetPixel(0, 0));
             Assert.Equal(new Color32(255, 255, 255, 255), (Color32)picture.GetPixel(255, 255));
+            Color32 stroke = new Color32(207, 145, 226, 255);
+            Assert.Equal(stroke, (Color32)picture.GetPixel(30, 20));
+            Assert.Equal(stroke, (Color32)picture.GetPixel(220, 190));
+            Assert.Equal(stroke, (Color32)picture.GetPixel(60, 230));
+            Assert.Equal(new Color32(255, 255, 255, 255), (Color32)picture.GetPixel(28, 230));
             Assert.Equal(1, File("Truck0").ActiveVehicleMaterial);
+            Do("click Canvas/Exit", "frames 2");
+            Assert.Equal(stroke, (Color32)((Texture2D)Get<Renderer>("NN0_4X2/Paints/Shell").sharedMaterial.mainTexture).GetPixel(220, 190));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the PaintIn3D painting asset: P3dPaintableTexture, the paintable skin of a model.
 // No GPU and no 3D projection: the paintable keeps a plain canvas Texture2D that the brushes
-// stamp onto (see P3dHitScreen.ApplyMyDecal), and GetPngData encodes it as real PNG bytes.
+// paint onto (see P3dHitScreen), and GetPngData encodes it as real PNG bytes.
 using System.Collections.Generic;
 using UnityEngine;
 
