@@ -193,7 +193,7 @@ public class MyVehicleFunctions : MonoBehaviour
 
     public void ToggleTagLift(bool ToggleThisFunction)
     {
-        if (!TagLiftUser) { return; }
+        if (!TagLiftUser) { TagLiftButton.targetGraphic.color = disabledColor; return; }
         if (ToggleThisFunction) { TagLift_Engaged = !TagLift_Engaged; }
         if (TagLift_Engaged)
         {

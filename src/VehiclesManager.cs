@@ -658,6 +658,7 @@ public class VehiclesManager : MonoBehaviour
             OwnedVehiclesNumberPlates.Add(CurrPlateText);
         }
         VehicleController BasicValuesScript = NewTruck.GetComponent<VehicleController>();
+        BasicValuesScript.OnVehicleInitialized.AddListener(ShowActiveTruckFunctions);
         BasicValuesScript.powertrain.engine.engineOnOffButton = EngineOnOffButton;
         BasicValuesScript.brakes.handBrakeButton = HandBrakeButton;
         BasicValuesScript.powertrain.transmission.AssignGearButtons(ShiftUpButton, NeutralButton, ShiftDownButton);
@@ -707,21 +708,14 @@ public class VehiclesManager : MonoBehaviour
         ButtonsControlsObj.SetActive(true);
 
         // The per-truck references and the GUI source are swapped only when a different truck is
-        // entered. The old truck is put to sleep, the shared buttons are reset to the disabled
-        // colour and then repainted from the new truck's own ABS, TCS, tag lift, diff lock and
-        // engine brake states, because all trucks share one set of on-screen buttons.
+        // entered. The old truck is put to sleep and the shared buttons are reset to the disabled
+        // colour, because all trucks share one set of on-screen buttons.
         if (ActiveTruck != NewVehicle)
         {
             if (ActiveTruck != null)
             {
                 ActiveTruckVCScript.Sleep();
                 ChangeButtonsColour();
-                MyVehicleFunctions NewTruckFuncScript = NewVehicle.GetChild(4).GetComponent<MyVehicleFunctions>();
-                NewTruckFuncScript.ToggleABS(false);
-                NewTruckFuncScript.ToggleTCS(false);
-                NewTruckFuncScript.ToggleTagLift(false);
-                NewTruckFuncScript.ToggleMyDiffLock(false);
-                NewTruckFuncScript.ToggleMyEngineBreak(false);
             }
 
             ActiveTruck = NewVehicle;
@@ -745,8 +739,26 @@ public class VehiclesManager : MonoBehaviour
         TruckDriver.SetParent(ActiveTruck.transform);
         TruckDriver.position = ActiveTruckExitPoint.position; //so that we don't perceive the sweet snap, when the image appears on screen!
         TruckDriverIsInsideCab = true;
+        ShowActiveTruckFunctions();
 
         TruckDoorSound.Play();
+    }
+    /// <summary>
+    /// Every truck paints the shared ABS, TCS, tag lift, diff lock and engine brake buttons with its
+    /// own states when it loads them, so on each entry, and whenever a truck loads while the driver
+    /// is in a cab, they are repainted from the driven truck's states (false only re-applies them).
+    /// A start truck is entered before it is set up (IsAwake is false until then) and paints them
+    /// itself when it loads.
+    /// </summary>
+    private void ShowActiveTruckFunctions()
+    {
+        if (!TruckDriverIsInsideCab || !ActiveTruckVCScript.IsAwake)
+            return;
+        ActiveTruckFuncScript.ToggleABS(false);
+        ActiveTruckFuncScript.ToggleTCS(false);
+        ActiveTruckFuncScript.ToggleTagLift(false);
+        ActiveTruckFuncScript.ToggleMyDiffLock(false);
+        ActiveTruckFuncScript.ToggleMyEngineBreak(false);
     }
     public void ExitTheVehicle()
     {

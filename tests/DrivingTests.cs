@@ -111,6 +111,24 @@ namespace TruckGame.Tests
             Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/ABS"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/DiffLock"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
+
+            // At a load every truck paints the shared buttons, NN1 last. The first entry shows NN0's own
+            // states: on foot, and at a start inside NN0, which is entered before the trucks load.
+            Exit();
+            Restart();
+            Enter("NN0_4X2");
+            for (int start = 0; start < 2; start++)
+            {
+                Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/ABS"));
+                Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/TCS"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/TagLift"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/DiffLock"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
+                Restart();
+            }
+            Do("click Canvas/HUD/FuncsMenuButton", "click Canvas/HUD/FuncsMenu/ABS");
+            Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/ABS"));
+            Assert.DoesNotContain("ABS  lit", Do("show Canvas/HUD/Lights"));
         }
 
         [Fact]
