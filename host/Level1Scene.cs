@@ -266,7 +266,7 @@ namespace TruckGame.Host
             fn.TagLiftUser = !VehicleKit.TruckNames[index].EndsWith("4X2");
             Transform seat = Obj("Seat", f).transform, window = Obj("Window", f).transform, tagLift = Obj("TagLift", f).transform;
             AudioSource wipersSound = Add<AudioSource>("WipersSound", f);
-            AudioSource[] sweeps = { wipersSound, wipersSound, wipersSound };
+            AudioSource[] sweeps = { wipersSound, wipersSound, wipersSound, wipersSound }; // one per wiper state, 3 (off) too
             Wire(fn, "ThisVehicleScript", vc, "MyVehicleRB", rb, "MyTagLift", tagLift, "MyTagLiftSound", Add<AudioSource>(tagLift.gameObject),
                 "TagLiftMaxUpPos", 0.3f, "MyLeftWiper", Obj("WiperL", f).transform, "MyRightWiper", Obj("WiperR", f).transform,
                 "WipersSound", wipersSound, "MyWipers1stRotSounds", sweeps, "MyWipers2ndRotSounds", sweeps,

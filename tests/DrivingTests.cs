@@ -81,6 +81,9 @@ namespace TruckGame.Tests
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/TagLift"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
             Assert.Equal(new Color32(76, 175, 80, 255), Colour("Canvas/HUD/FuncsMenu/Wipers"));
+            // Switched off mid-sweep (states 1, 2, then 3), the wipers finish the sweep and park.
+            Do("frames 10", "click Canvas/HUD/FuncsMenu/Wipers", "click Canvas/HUD/FuncsMenu/Wipers", "click Canvas/HUD/FuncsMenu/Wipers", "wait 2");
+            Assert.Equal(0f, Find("NN1_6X4/Functions/WiperL").transform.localEulerAngles.z, 2);
             string lights = Do("show Canvas/HUD/Lights");
             Assert.DoesNotContain("ABS  lit", lights);
             Assert.DoesNotContain("TCS  lit", lights);
