@@ -762,15 +762,16 @@ public class VehiclesManager : MonoBehaviour
     }
     public void ExitTheVehicle()
     {
-        // Vehicle state is saved before the driver is unparented and the truck is told the driver
-        // has left.
-        ActiveTruck.GetChild(4).GetComponent<MyVehicleOrganizer>().SaveVehicleStatus();
-
         if (SteeringControlsObj)
             SteeringControlsObj.SetActive(false);
 
         if (ButtonsControlsObj)
             ButtonsControlsObj.SetActive(false);
+
+        // Vehicle state is saved once the controls are hidden (hiding the driver menu copies an
+        // open seat adjustment into it), and before the driver is unparented and the truck is told
+        // the driver has left.
+        ActiveTruck.GetChild(4).GetComponent<MyVehicleOrganizer>().SaveVehicleStatus();
 
         TruckDriver.SetParent(null);
         TruckDriver.gameObject.SetActive(true);

@@ -200,6 +200,14 @@ namespace TruckGame.Tests
 
             Restart();
             Assert.Equal(0.06f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
+
+            // A seat moved with the adjustments still open is saved by Exit.
+            Enter("NN0_4X2");
+            Do("click Canvas/HUD/DriverMenuButton", "click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/SeatDown",
+                "frames 9", "release Canvas/HUD/DriverMenu/Adjustments/SeatDown", "click Canvas/HUD/DriverMenu/Exit");
+            Assert.Equal(0.04f, SaveLoadSystem.LoadVehicleStatus("Truck0").DriverSeatPos[1], 2);
+            Restart();
+            Assert.Equal(0.04f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
         }
 
         [Fact]
