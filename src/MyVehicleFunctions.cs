@@ -351,10 +351,12 @@ public class MyVehicleFunctions : MonoBehaviour
     {
         // TempRot carries the mirror angle between calls and is only reloaded when the selected
         // mirror changes. The first mirror (index 0) therefore starts from the zero vector, not
-        // its real rotation.
+        // its real rotation. A reload reads the angles as signed degrees (354 as -6), as the clamp
+        // limits are.
         if (SelectedMirror != PreviousMirrorIndex)
         {
             TempRot = MySideMirrors[SelectedMirror].localEulerAngles;
+            TempRot = new Vector3(Mathf.DeltaAngle(0, TempRot.x), Mathf.DeltaAngle(0, TempRot.y), TempRot.z);
         }
         if (MoveDir == 0)
         {
@@ -372,8 +374,7 @@ public class MyVehicleFunctions : MonoBehaviour
         {
             TempRot.y -= Time.deltaTime * MirrorsRotSpeed;
         }
-        // The clamp limits are in Euler degrees. The stored angles are not re-read while the same
-        // mirror stays selected, so negative limits stay consistent.
+        // The clamp limits are signed Euler degrees, for example -15 to 15.
         TempRot.x = Mathf.Clamp(TempRot.x, MirrorsMaxDownPos, MirrorsMaxUpPos);
         TempRot.y = Mathf.Clamp(TempRot.y, MirrorsMaxLeftPos, MirrorsMaxRightPos);
         MySideMirrors[SelectedMirror].localEulerAngles = TempRot;

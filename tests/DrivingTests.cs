@@ -181,9 +181,16 @@ namespace TruckGame.Tests
             Do("click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/SeatUp", "frames 30",
                 "release Canvas/HUD/DriverMenu/Adjustments/SeatUp", "click Canvas/HUD/DriverMenu/Adjustments/MirrorR",
                 "press Canvas/HUD/DriverMenu/Adjustments/MirrorLeft", "frames 30", "release Canvas/HUD/DriverMenu/Adjustments/MirrorLeft",
+                "press Canvas/HUD/DriverMenu/Adjustments/MirrorDown", "frames 24", "release Canvas/HUD/DriverMenu/Adjustments/MirrorDown",
+                "click Canvas/HUD/DriverMenu/Adjustments/MirrorL", "press Canvas/HUD/DriverMenu/Adjustments/MirrorUp", "frames 4",
+                "release Canvas/HUD/DriverMenu/Adjustments/MirrorUp", "click Canvas/HUD/DriverMenu/Adjustments/MirrorR",
+                "press Canvas/HUD/DriverMenu/Adjustments/MirrorDown", "release Canvas/HUD/DriverMenu/Adjustments/MirrorDown",
                 "click Canvas/HUD/DriverMenu/Adjustments/Close");
             Assert.Equal(0.06f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
             Assert.Equal(7.44f, Find("NN0_4X2/Functions/MirrorR").transform.localEulerAngles.y, 2);
+            // Mirror R, tilted to -6 degrees, resumes from there after L was moved.
+            Assert.Equal(-6.24f, Mathf.DeltaAngle(0, Find("NN0_4X2/Functions/MirrorR").transform.localEulerAngles.x), 2);
+            Assert.Equal(1.2f, Find("NN0_4X2/Functions/MirrorL").transform.localEulerAngles.x, 2);
 
             Drive(50);
             Assert.False(Shown("Canvas/HUD/DriverMenu/Exit"));
