@@ -104,7 +104,7 @@ namespace TruckGame.Host
                         Add<MeshRenderer>(part).sharedMaterial = Mat(name + BodySections[s] + o);
                         if (o == 0 || !(s == 0 || s == 3 || s == 6)) continue;
                         lamps[s == 0 ? 0 : s == 3 ? 1 : 3].Add(Add<Light>("Lamp", part.transform));
-                        if (s == 3 && o == 2) lamps[2].Add(Add<Light>("Beacon", part.transform));
+                        if (s == 3 && o == 2) lamps[2].Add(Add<Light>("Beacon", part.transform, false)); // off, as the truck's beacon state starts
                     }
                 }
                 Set(att, "BodyAttachHolderObjs", sections);

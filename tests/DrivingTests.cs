@@ -140,7 +140,15 @@ namespace TruckGame.Tests
             Own(new[] { 0, 1 }, new int[0]);
             StartLevel();
             Enter("NN0_4X2");
-            Do("click Canvas/HUD/LightsMenuButton", "click Canvas/HUD/LightsMenu/Fog", "click Canvas/HUD/LightsMenu/Cabin");
+            Do("click Canvas/HUD/LightsMenuButton");
+            // The beacon is off as the truck's state says, and the first press switches it on.
+            GameObject beacon = Find("NN0_4X2/Attachments/Body/DriveCabRoof/Part2/Beacon");
+            Assert.False(beacon.activeSelf);
+            Do("click Canvas/HUD/LightsMenu/Beacon");
+            Assert.True(beacon.activeSelf);
+            Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Beacon"));
+            Do("click Canvas/HUD/LightsMenu/Beacon", "click Canvas/HUD/LightsMenu/Fog", "click Canvas/HUD/LightsMenu/Cabin");
+            Assert.False(beacon.activeSelf);
             Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Fog"));
             Assert.Equal(White, Colour("Canvas/HUD/LightsMenu/Beacon"));
             Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Cabin"));
