@@ -81,6 +81,9 @@ namespace TruckGame.Tests
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/TagLift"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
             Assert.Equal(new Color32(76, 175, 80, 255), Colour("Canvas/HUD/FuncsMenu/Wipers"));
+            // Switched off mid-sweep (states 1, 2, then 3), the wipers finish the sweep and park.
+            Do("frames 10", "click Canvas/HUD/FuncsMenu/Wipers", "click Canvas/HUD/FuncsMenu/Wipers", "click Canvas/HUD/FuncsMenu/Wipers", "wait 2");
+            Assert.Equal(0f, Find("NN1_6X4/Functions/WiperL").transform.localEulerAngles.z, 2);
             string lights = Do("show Canvas/HUD/Lights");
             Assert.DoesNotContain("ABS  lit", lights);
             Assert.DoesNotContain("TCS  lit", lights);
@@ -111,6 +114,24 @@ namespace TruckGame.Tests
             Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/ABS"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/DiffLock"));
             Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
+
+            // At a load every truck paints the shared buttons, NN1 last. The first entry shows NN0's own
+            // states: on foot, and at a start inside NN0, which is entered before the trucks load.
+            Exit();
+            Restart();
+            Enter("NN0_4X2");
+            for (int start = 0; start < 2; start++)
+            {
+                Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/ABS"));
+                Assert.Equal(Green, Colour("Canvas/HUD/FuncsMenu/TCS"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/TagLift"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/DiffLock"));
+                Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/EngineBrake"));
+                Restart();
+            }
+            Do("click Canvas/HUD/FuncsMenuButton", "click Canvas/HUD/FuncsMenu/ABS");
+            Assert.Equal(White, Colour("Canvas/HUD/FuncsMenu/ABS"));
+            Assert.DoesNotContain("ABS  lit", Do("show Canvas/HUD/Lights"));
         }
 
         [Fact]
@@ -119,7 +140,15 @@ namespace TruckGame.Tests
             Own(new[] { 0, 1 }, new int[0]);
             StartLevel();
             Enter("NN0_4X2");
-            Do("click Canvas/HUD/LightsMenuButton", "click Canvas/HUD/LightsMenu/Fog", "click Canvas/HUD/LightsMenu/Cabin");
+            Do("click Canvas/HUD/LightsMenuButton");
+            // The beacon is off as the truck's state says, and the first press switches it on.
+            GameObject beacon = Find("NN0_4X2/Attachments/Body/DriveCabRoof/Part2/Beacon");
+            Assert.False(beacon.activeSelf);
+            Do("click Canvas/HUD/LightsMenu/Beacon");
+            Assert.True(beacon.activeSelf);
+            Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Beacon"));
+            Do("click Canvas/HUD/LightsMenu/Beacon", "click Canvas/HUD/LightsMenu/Fog", "click Canvas/HUD/LightsMenu/Cabin");
+            Assert.False(beacon.activeSelf);
             Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Fog"));
             Assert.Equal(White, Colour("Canvas/HUD/LightsMenu/Beacon"));
             Assert.Equal(Green, Colour("Canvas/HUD/LightsMenu/Cabin"));
@@ -160,9 +189,16 @@ namespace TruckGame.Tests
             Do("click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/SeatUp", "frames 30",
                 "release Canvas/HUD/DriverMenu/Adjustments/SeatUp", "click Canvas/HUD/DriverMenu/Adjustments/MirrorR",
                 "press Canvas/HUD/DriverMenu/Adjustments/MirrorLeft", "frames 30", "release Canvas/HUD/DriverMenu/Adjustments/MirrorLeft",
+                "press Canvas/HUD/DriverMenu/Adjustments/MirrorDown", "frames 24", "release Canvas/HUD/DriverMenu/Adjustments/MirrorDown",
+                "click Canvas/HUD/DriverMenu/Adjustments/MirrorL", "press Canvas/HUD/DriverMenu/Adjustments/MirrorUp", "frames 4",
+                "release Canvas/HUD/DriverMenu/Adjustments/MirrorUp", "click Canvas/HUD/DriverMenu/Adjustments/MirrorR",
+                "press Canvas/HUD/DriverMenu/Adjustments/MirrorDown", "release Canvas/HUD/DriverMenu/Adjustments/MirrorDown",
                 "click Canvas/HUD/DriverMenu/Adjustments/Close");
             Assert.Equal(0.06f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
             Assert.Equal(7.44f, Find("NN0_4X2/Functions/MirrorR").transform.localEulerAngles.y, 2);
+            // Mirror R, tilted to -6 degrees, resumes from there after L was moved.
+            Assert.Equal(-6.24f, Mathf.DeltaAngle(0, Find("NN0_4X2/Functions/MirrorR").transform.localEulerAngles.x), 2);
+            Assert.Equal(1.2f, Find("NN0_4X2/Functions/MirrorL").transform.localEulerAngles.x, 2);
 
             Drive(50);
             Assert.False(Shown("Canvas/HUD/DriverMenu/Exit"));
@@ -179,6 +215,14 @@ namespace TruckGame.Tests
 
             Restart();
             Assert.Equal(0.06f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
+
+            // A seat moved with the adjustments still open is saved by Exit.
+            Enter("NN0_4X2");
+            Do("click Canvas/HUD/DriverMenuButton", "click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/SeatDown",
+                "frames 9", "release Canvas/HUD/DriverMenu/Adjustments/SeatDown", "click Canvas/HUD/DriverMenu/Exit");
+            Assert.Equal(0.04f, SaveLoadSystem.LoadVehicleStatus("Truck0").DriverSeatPos[1], 2);
+            Restart();
+            Assert.Equal(0.04f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
         }
 
         [Fact]
