@@ -18,6 +18,25 @@ namespace PaintIn3D
 
         private Texture2D canvas;
 
+        // One brush pixel over a canvas pixel: the tint (times a brush texel where there is one)
+        // blended over it by the alpha (times the texel's alpha).
+        internal static Color32 Blend(Color32 under, Color32 tint, float alpha, Color32? texel)
+        {
+            float r = tint.r, g = tint.g, b = tint.b, a = alpha;
+            if (texel is Color32 t)
+            {
+                r = r * t.r / 255f;
+                g = g * t.g / 255f;
+                b = b * t.b / 255f;
+                a = a * t.a / 255f;
+            }
+            return new Color32(
+                (byte)Mathf.Round(r * a + under.r * (1f - a)),
+                (byte)Mathf.Round(g * a + under.g * (1f - a)),
+                (byte)Mathf.Round(b * a + under.b * (1f - a)),
+                (byte)Mathf.Round(255f * a + under.a * (1f - a)));
+        }
+
         internal Texture2D Canvas
         {
             get
