@@ -138,6 +138,9 @@ public class BodyAttachmentsMenu : MonoBehaviour
 
         // Only the first part with status 2 is taken as installed. If none has status 2,
         // InstalledPart and NewSelection stay at 0 and part 0 is shown.
+        InstalledPart = 0;
+        NewSelection = 0;
+        OldSelection = 99;
         for (int i = 0; i < TotalAttachments; i++)
         {
             if (ShowBuyInstall[i] == 2)
@@ -200,6 +203,7 @@ public class BodyAttachmentsMenu : MonoBehaviour
         NewSelection = InstalledPart;
         AttachmentParts[NewSelection].SetActive(true);
         AttachmentButtons[NewSelection].targetGraphic.color = enabledColour;
+        SetAttachmentColour();
 
         EnableDisableButtons(ShowBuyInstall[NewSelection]);
 
@@ -318,7 +322,12 @@ public class BodyAttachmentsMenu : MonoBehaviour
                 }
             }
             else
+            {
                 AttachmentLightMenuButtonObj.SetActive(false);
+
+                if (ThisMenuSeq == 3)
+                    BeaconLightsMenuButtonsObj.SetActive(false);
+            }
         }
     }
 

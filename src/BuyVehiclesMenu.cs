@@ -177,6 +177,7 @@ public class BuyVehiclesMenu : MonoBehaviour
 
         //enabled the current menu button
         NewTrucksAxleTypesButtons[ActiveNewTrucksSubMenuIndex].targetGraphic.color = enabledColor;
+        NewTrucksMenuButton.targetGraphic.color = enabledColor;
 
         // Hands the selector the prebuilt array for this axle type. That array can be empty if no
         // truck name matched.

@@ -649,9 +649,15 @@ public class PaintWorksBKUP : MonoBehaviour
 
         for (int i = 0; i < MyImageCount; i++)
         {
-            // Empty slots are null and skipped; the array keeps references to the destroyed
-            // textures, so filled flags stay true after this.
-            if (AllGalleryImages[i]) Destroy(AllGalleryImages[i]);
+            // Empty slots are null and skipped; each filled slot returns to empty with the default
+            // texture, so it can be filled again.
+            if (AllGalleryImages[i])
+            {
+                Destroy(AllGalleryImages[i]);
+                AllGalleryImages[i] = null;
+                GalImgsButtonFilled[i] = false;
+                GalImgButtsImages[i].material.mainTexture = DefaultGalImgButtsTexture;
+            }
         }
     }
 

@@ -295,6 +295,11 @@ public class PartsAttachmentsMenu : MonoBehaviour
             else
             {
                 AttachmentLightMenuButtonObj.SetActive(false);
+
+                if (ThisMenuSeq == 3)
+                {
+                    BeaconLightsMenuButtonsObj.SetActive(false);
+                }
             }
         }
 	}

@@ -60,9 +60,9 @@ public class QColourManager : MonoBehaviour
         SavedNewColour = false;//not saved any new colour yet
         QColourMatWasAlreadyOn = false;//0 we dont know if we need to apply skin again
         // The kind of material in use is told from its name prefix, so the quick-colour material's
-        // name must start with "QCol". Reading Renderer.material gives an instance whose name
-        // still starts with the asset's name.
-        if (VehicleRenderer.material.name.StartsWith("QCol"))//if thisss was aleady qColour material onto the car...cuz if it was not already.. it means this is for skin maker and we need to save new colour
+        // name must start with "QCol". The shared material is read, so no instance is made just
+        // to read its name.
+        if (VehicleRenderer.sharedMaterial.name.StartsWith("QCol"))//if thisss was aleady qColour material onto the car...cuz if it was not already.. it means this is for skin maker and we need to save new colour
         {
             QColourMatWasAlreadyOn = true;//yees we are saving colour value and will apply again if you didnt change the colour or material
             GetColourValues();//getting existing values of material
