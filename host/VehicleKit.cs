@@ -69,6 +69,9 @@ namespace TruckGame.Host
             Set(parts, "MechPartsHolderObjs", holders);
             Set(parts, "TyresMaterial", tyres);
             parts.TyresTextures = TyreTextures;
+            // The life of each mechanical part set, worn down by driving.
+            parts.PartsLifeSpan = holders.Select(h => 100f).ToArray();
+            parts.PartsLifeLeft = holders.Select(h => 100f).ToArray();
 
             // 1: rims on every wheel (child 0 the tyre, then one rim per set), and on trucks the body sections,
             // interior and lights.

@@ -77,7 +77,8 @@ public static class SaveLoadSystem
             BinaryFormatter MyBFormatter = new BinaryFormatter();
             MyBFormatter.Binder = new SaveFileBinder();
 
-            FileStream MyFileStream = new FileStream(path, FileMode.Open);
+            // Closed at the end of this block, also when deserializing throws.
+            using FileStream MyFileStream = new FileStream(path, FileMode.Open);
 
             PlayerStatus MyPlayerStatus = MyBFormatter.Deserialize(MyFileStream) as PlayerStatus;
 
@@ -152,7 +153,8 @@ public static class SaveLoadSystem
             BinaryFormatter MyBFormatter = new BinaryFormatter();
             MyBFormatter.Binder = new SaveFileBinder();
 
-            FileStream MyFileStream = new FileStream(path, FileMode.Open);
+            // Closed at the end of this block, also when deserializing throws.
+            using FileStream MyFileStream = new FileStream(path, FileMode.Open);
 
             VehicleStatus MyVehicleStatus = MyBFormatter.Deserialize(MyFileStream) as VehicleStatus;
 

@@ -13,7 +13,9 @@ public class VehiclePaints : MonoBehaviour
     //*****************************************************************************************
     private void Awake()
     {
-
+        // Each vehicle keeps its own skin material, so a skin texture applied to it is not shown on
+        // other vehicles that were given the same material.
+        ColoursMenuMaterials[1] = new Material(ColoursMenuMaterials[1]);
     }
 
     //*****************************************************************************************

@@ -37,8 +37,8 @@ public class VehicleParts : MonoBehaviour
     //*****************************************************************************************
     private void Awake()
     {
-        // This needs an exact "Truck" tag, unlike the suffix check used elsewhere.
-        if (transform.parent.CompareTag("Truck"))
+        // A truck's tag ends with "Truck" ("OwnedTruck" once bought), as checked elsewhere.
+        if (transform.parent.tag.EndsWith("Truck"))
         {
             ThisIsATruck = true;
         }
@@ -76,6 +76,9 @@ public class VehicleParts : MonoBehaviour
 
         //tyres
         TotalTyresTextures = TyresTextures.Length;
+
+        // Each part whose life is kept wears down while the vehicle drives.
+        TotalParts = PartsLifeLeft.Length;
     }
     //*****************************************************************************************
     public void ApplyActiveParts(int[][] MechPartsStatus, int[] TyresStatus)
@@ -87,11 +90,8 @@ public class VehicleParts : MonoBehaviour
             {
                 for (int PartIndex = 0; PartIndex < MechPartsEachSetCount[SetIndex]; PartIndex++)
                 {
-                    // The chosen part is found but nothing is activated.
-                    if (MechPartsStatus[SetIndex][PartIndex] == 2)
-                    {
-                        break;
-                    }
+                    // Only the chosen part (status 2) is shown; the set's other parts are hidden.
+                    MechanicalParts[SetIndex][PartIndex].SetActive(MechPartsStatus[SetIndex][PartIndex] == 2);
                 }
             }
         }
@@ -143,7 +143,6 @@ public class VehicleParts : MonoBehaviour
     {
         if (!ParentVehicle.IsAwake) return;
 
-        // TotalParts is never assigned here, so it stays 0 and this loop does not run.
         for(int i=0; i<TotalParts; i++)
         {
             if(PartsLifeLeft[i]>1)

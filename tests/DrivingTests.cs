@@ -47,8 +47,15 @@ namespace TruckGame.Tests
         [Fact]
         public void HudAndDashboardShowSpeedGearFuelAndWarningLights()
         {
+            // The truck's saved choice of gearbox: the second one is fitted.
+            VehicleStatus file = TruckFile(0);
+            file.VehiclePartsStatus[1][0] = 1;
+            file.VehiclePartsStatus[1][1] = 2;
+            SaveLoadSystem.SaveVehicleStatus(file);
             Own(new[] { 0 }, new int[0]);
             StartLevel();
+            Assert.True(Shown("NN0_4X2/Parts/Gearbox/Part1") && Shown("NN0_4X2/Parts/Engine/Part0"));
+            Assert.False(Shown("NN0_4X2/Parts/Gearbox/Part0"));
             Enter("NN0_4X2");
             Drive(100);
             string gauges = Do("show Canvas/HUD/Gauges"), lights = Do("show Canvas/HUD/Lights"), dash = Do("show NN0_4X2/Functions/Dash");
@@ -64,6 +71,8 @@ namespace TruckGame.Tests
             Assert.Contains("ABS  lit", dash);
             Assert.Contains("TCS  lit", dash);
             Assert.Equal(15.8f, Get<VehicleController>("NN0_4X2").Speed * 3.6f, 1);
+            // The parts wear down with the distance driven.
+            Assert.All(Get<VehicleParts>("NN0_4X2/Parts").PartsLifeLeft, life => Assert.InRange(life, 99f, 99.99f));
         }
 
         [Fact]
