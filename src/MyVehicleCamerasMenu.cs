@@ -37,8 +37,9 @@ public class MyVehicleCamerasMenu : MonoBehaviour
         if (!VehicleCamChangerScript)
             return;
 
-        // Clears the old highlight before moving it; CurrActiveButtonIndex begins at 0, which must
-        // be a valid button.
+        // Clears the old highlight before moving it; CurrActiveButtonIndex begins at 0, or -1 when
+        // no camera was active, which has no highlight to clear.
+        if (CurrActiveButtonIndex != -1)
         AllCameraButtons[CurrActiveButtonIndex].targetGraphic.color = disabledColor;
 
         CurrActiveButtonIndex = NewCamIndex;

@@ -160,6 +160,8 @@ namespace TruckGame.Tests
             foreach (string lit in new[] { "LowBeam  lit", "Left  lit", "Right  lit", "HandBrake  lit" }) Assert.Contains(lit, lights);
             Assert.DoesNotContain("HighBeam  lit", lights);
 
+            // A truck whose camera changer reports no camera (-1) when the menu first opens.
+            Get<PELLANOR.Common.Cameras.CameraChanger>("NN0_4X2/Cameras").currentCameraIndex = -1;
             Do("click Canvas/HUD/CamerasMenuButton");
             Assert.False(Shown("Canvas/HUD/LightsMenu"));
             Do("click Canvas/HUD/CamerasMenu/Chase");
