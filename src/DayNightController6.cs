@@ -48,8 +48,9 @@ public class DayNightController6 : MonoBehaviour
 			AllTrees[i] = TreeRenderers[i].material;
 		}
 
-		//sets the intensity values of lights on trees and the sun etc
-		ChangeTimeSettings (PlayerPrefs.GetInt ("TimeSettings", 0), PlayerPrefs.GetInt ("TimeSettings", 0));
+		//sets the intensity values of lights on trees and the sun etc; no mode ran before the start (-1),
+		//so the saved cycle time is loaded, not overwritten
+		ChangeTimeSettings (-1, PlayerPrefs.GetInt ("TimeSettings", 0));
 	}
 
     void UpdateSun()

@@ -274,9 +274,12 @@ namespace TruckGame.Tests
             Assert.True(Shown("CityLights"));
             Assert.Equal(0.1f, Get<MeshRenderer>("Trees/Tree2").material.GetColor("_Emission").g, 2);
 
+            // The running cycle resumes from its saved time of day, 0.2 (72 degrees).
             PlayerPrefs.SetInt("TimeSettings", 2);
+            PlayerPrefs.SetFloat("CurrDayTime", 0.2f);
             StartLevel();
             float before = Find("Sun").transform.eulerAngles.x;
+            Assert.Equal(72.4f, before, 1);
             Do("wait 30");
             Assert.Equal(before + 9f, Find("Sun").transform.eulerAngles.x, 1);
             Assert.Equal(2, PlayerPrefs.GetInt("TimeSettings"));
