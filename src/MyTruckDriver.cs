@@ -70,7 +70,8 @@ public class MyTruckDriver : MonoBehaviour
         }
     }
 
-    private void LateUpdate()
+    // Once per physics step, so the forces below act the same at any frame rate.
+    private void FixedUpdate()
     {
         //calculate forward movement
         Vector3 TargetVelocity = new Vector3(MoveDriverJoystick.Horizontal, 0, MoveDriverJoystick.Vertical);

@@ -45,6 +45,17 @@ namespace TruckGame.Tests
         }
 
         [Fact]
+        public void DriverFallsAsFastWhenThePhysicsStepsSlowerThanTheFrames()
+        {
+            Own(new int[0], new int[0], s => s.PlayerPos = new float[] { 0, 20, -10 });
+            Time.fixedDeltaTime = 0.04f;
+            Start();
+            Do("wait 1");
+            // About 5 metres in the first second, as at one physics step a frame.
+            Assert.InRange(At("Driver").y, 14.5f, 15.5f);
+        }
+
+        [Fact]
         public void HudAndDashboardShowSpeedGearFuelAndWarningLights()
         {
             Own(new[] { 0 }, new int[0]);

@@ -24,6 +24,7 @@ namespace TruckGame.Tests
             Environment.SetEnvironmentVariable("TRUCKGAME_DATA", DataFolder);
             Environment.SetEnvironmentVariable("TRUCKGAME_GALLERY_IMAGE", null);
             Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f;
             AudioListener.pause = false;
             Debug.Output = Log.Add;
         }
