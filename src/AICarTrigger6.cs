@@ -55,13 +55,20 @@ public class AICarTrigger6 : MonoBehaviour
 
         switch (Tag)
         {
+			// Each zone ends the ramp that is running, so only the new one sets the speed.
 			case "SpeedUp":
 				if (!FacingVehicle)
+				{
+					StopAllCoroutines();
 					StartCoroutine(SpeedUp());
+				}
 				break;
 			case "SpeedDown":
 				if (!FacingVehicle)
+				{
+					StopAllCoroutines();
 					StartCoroutine(SpeedDown(5));
+				}
                 break;
 			case "AICAR":
 			case "Vehicle":

@@ -46,6 +46,11 @@ namespace TruckGame.Tests
             Do("leave " + Car + "/Trigger NN0_4X2/Body", "wait 7");
             Assert.False(Shown(Car + "/BrakeLights"));
             Assert.Equal(10f, Speed(), 0);
+
+            // A slow zone entered while it still speeds up holds it at the zone's speed.
+            Do("touch " + Car + "/Trigger NN0_4X2/Body", "leave " + Car + "/Trigger NN0_4X2/Body", "wait 1",
+                "touch " + Car + "/Trigger Traffic/SlowZone", "wait 6");
+            Assert.Equal(5f, Speed(), 0);
         }
 
         [Fact]
