@@ -265,6 +265,8 @@ namespace TruckGame.Host
             MyVehicleFunctions fn = Add<MyVehicleFunctions>(f.gameObject);
             fn.TagLiftUser = !VehicleKit.TruckNames[index].EndsWith("4X2");
             Transform seat = Obj("Seat", f).transform, window = Obj("Window", f).transform, tagLift = Obj("TagLift", f).transform;
+            Transform mirrorL = Obj("MirrorL", f).transform;
+            mirrorL.localEulerAngles = new Vector3(0, 10, 0); // turned towards the driver
             AudioSource wipersSound = Add<AudioSource>("WipersSound", f);
             AudioSource[] sweeps = { wipersSound, wipersSound, wipersSound, wipersSound }; // one per wiper state, 3 (off) too
             Wire(fn, "ThisVehicleScript", vc, "MyVehicleRB", rb, "MyTagLift", tagLift, "MyTagLiftSound", Add<AudioSource>(tagLift.gameObject),
@@ -272,7 +274,7 @@ namespace TruckGame.Host
                 "WipersSound", wipersSound, "MyWipers1stRotSounds", sweeps, "MyWipers2ndRotSounds", sweeps,
                 "FogLights", new[] { t.Find("Attachments/Lights/FogLights") }, "BeaconLights", new[] { t.Find("Attachments/Body/DriveCabRoof/Part2/Beacon") },
                 "InCabinLights", new[] { t.Find("Attachments/Interior/InteriorLight0"), t.Find("Attachments/Interior/InteriorLight1") },
-                "MySideMirrors", new[] { Obj("MirrorL", f).transform, Obj("MirrorR", f).transform },
+                "MySideMirrors", new[] { mirrorL, Obj("MirrorR", f).transform },
                 "MirrorsMaxUpPos", 15f, "MirrorsMaxDownPos", -15f, "MirrorsMaxLeftPos", -15f, "MirrorsMaxRightPos", 15f,
                 "MyDriverSeat", seat, "SeatMaxUpPos", 0.1f, "SeatMaxDownPos", -0.1f, "SeatMaxForwardPos", 0.1f, "SeatMaxBackwardPos", -0.1f,
                 "MyCabWindow", window, "MyWindowMaxDownPos", -0.4f, "CabWindowSound", Add<AudioSource>(window.gameObject),

@@ -74,7 +74,7 @@ public class MyVehicleFunctions : MonoBehaviour
     [SerializeField] private float MirrorsMaxLeftPos;
     [SerializeField] private float MirrorsMaxRightPos;
     private float MirrorsRotSpeed = 12;
-    private Vector3 TempRot; private int PreviousMirrorIndex = 0;
+    private Vector3 TempRot; private int PreviousMirrorIndex = -1;
     [Header("Driver Seat")]
     [SerializeField] private Transform MyDriverSeat;
     [SerializeField] private float SeatMaxUpPos;
@@ -350,9 +350,9 @@ public class MyVehicleFunctions : MonoBehaviour
     public void OperateSideMirrors(int SelectedMirror, int MoveDir)
     {
         // TempRot carries the mirror angle between calls and is only reloaded when the selected
-        // mirror changes. The first mirror (index 0) therefore starts from the zero vector, not
-        // its real rotation. A reload reads the angles as signed degrees (354 as -6), as the clamp
-        // limits are.
+        // mirror changes; no mirror is selected before the first call (-1), so the first one also
+        // starts from its real rotation. A reload reads the angles as signed degrees (354 as -6),
+        // as the clamp limits are.
         if (SelectedMirror != PreviousMirrorIndex)
         {
             TempRot = MySideMirrors[SelectedMirror].localEulerAngles;

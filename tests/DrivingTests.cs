@@ -236,6 +236,12 @@ namespace TruckGame.Tests
             Assert.Equal(0.04f, SaveLoadSystem.LoadVehicleStatus("Truck0").DriverSeatPos[1], 2);
             Restart();
             Assert.Equal(0.04f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
+
+            // The left mirror, turned 10 degrees, tilts on from its own angle at its first adjustment.
+            Enter("NN0_4X2");
+            Do("click Canvas/HUD/DriverMenuButton", "click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/MirrorUp",
+                "release Canvas/HUD/DriverMenu/Adjustments/MirrorUp");
+            Assert.Equal(10f, Find("NN0_4X2/Functions/MirrorL").transform.localEulerAngles.y, 2);
         }
 
         [Fact]
