@@ -23,7 +23,7 @@ public class InteriorWindow : MonoBehaviour
 
     // Sound Variation
     public float ReqdSoundAttenuation = -7f;
-    public float ReqdLowPassFrequency = 1600;
+    public float ReqdLowPassFrequency = 16000;
     private float ReqdSoundSpeed;
     private float ReqdLowPassSpeed;
 
@@ -44,8 +44,8 @@ public class InteriorWindow : MonoBehaviour
 
         ReqdSpeed = TotalDist / WindowClosingTime;
 
-        // Integer division: 13/3 gives 4 and 6000/3 gives 2000 before they are stored as floats.
-        ReqdSoundSpeed = 13 / WindowClosingTime;
+        // 13/3 gives about 4.33 and 6000/3 gives 2000, so each sweep takes the window's 3 seconds.
+        ReqdSoundSpeed = 13f / WindowClosingTime;
         ReqdLowPassSpeed = 6000 / WindowClosingTime;
 
         // Sorting the two ends lets the clamp work whichever way the window opens.
@@ -96,8 +96,7 @@ public class InteriorWindow : MonoBehaviour
         ReqdSoundAttenuation = Mathf.Clamp(ReqdSoundAttenuation, -7, 6);
 
         ReqdLowPassFrequency -= (ReqdLowPassSpeed * Inverter * Time.deltaTime);
-        // The clamp keeps the cutoff within 16000-22000, so its starting value of 1600 becomes
-        // 16000 on the first move.
+        // The clamp keeps the cutoff within 16000-22000; it starts at 16000, the closed window.
         ReqdLowPassFrequency = Mathf.Clamp(ReqdLowPassFrequency, 16000, 22000);
 
     }

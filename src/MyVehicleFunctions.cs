@@ -87,7 +87,7 @@ public class MyVehicleFunctions : MonoBehaviour
     [SerializeField] private float MyWindowMaxUpPos;
     [SerializeField] private float MyWindowMaxDownPos;
     [SerializeField] private AudioSource CabWindowSound;
-    public float ReqdSoundAttenuation = -7f; public float ReqdLowPassFrequency = 1600f;
+    public float ReqdSoundAttenuation = -7f; public float ReqdLowPassFrequency = 16000f;
     private float ReqdSoundSpeed; private float ReqdLowPassSpeed; private float ReqdWindowSpeed; private int WindowClosingTime = 3;
     [HideInInspector]
     public bool ABS_Engaged, TCS_Engaged, DiffLocks_Engaged, TagLift_Engaged = false, EngineBrake_Engaged = false;
@@ -443,9 +443,8 @@ public class MyVehicleFunctions : MonoBehaviour
         TempPos.y += Time.deltaTime * WindowDir * ReqdWindowSpeed;
         TempPos.y = Mathf.Clamp(TempPos.y, MyWindowMaxDownPos, MyWindowMaxUpPos);
         MyCabWindow.localPosition = TempPos;
-        // Raising the window lowers the attenuation toward -7 and the low-pass frequency. The
-        // low-pass clamp of 16000 to 22000 does not contain the starting value of 1600, so the
-        // first move jumps it to 16000.
+        // Raising the window lowers the attenuation toward -7 and the low-pass frequency toward
+        // 16000, where both start with the window closed.
         ReqdSoundAttenuation -= ReqdSoundSpeed * WindowDir * Time.deltaTime;
         ReqdSoundAttenuation = Mathf.Clamp(ReqdSoundAttenuation, -7f, 6f);
         ReqdLowPassFrequency -= ReqdLowPassSpeed * WindowDir * Time.deltaTime;
@@ -542,9 +541,9 @@ public class MyVehicleFunctions : MonoBehaviour
         // Full travel in WindowClosingTime (3 s). For example, a range of 0.3 gives 0.1 per
         // second.
         ReqdWindowSpeed = MaxWindowOperatingRange / WindowClosingTime;
-        // Integer division: 13/3 = 4 and 6000/3 = 2000. The attenuation span of 13 therefore takes
-        // about 3.25 s, not 3 s.
-        ReqdSoundSpeed = 13 / WindowClosingTime;
+        // 13/3 is about 4.33 and 6000/3 = 2000, so the attenuation span of 13 takes the window's
+        // 3 s.
+        ReqdSoundSpeed = 13f / WindowClosingTime;
         ReqdLowPassSpeed = 6000 / WindowClosingTime;
     }
 

@@ -52,7 +52,7 @@ namespace TruckGame.Tests
             Do("click Office/Open", "frames 49");
             Assert.Equal(1.2f - 0.8f / 3f, window.localPosition.y, 3);
             Assert.Equal(100f / 3f, office.WindowOpenPercentage, 1);
-            Assert.Equal(-3f, office.ReqdSoundAttenuation, 3);
+            Assert.Equal(-7f + 13f / 3f, office.ReqdSoundAttenuation, 3);
             Do("frames 150");
             Assert.Equal(0.4f, window.localPosition.y, 4);
             Assert.Equal(100f, office.WindowOpenPercentage, 2);
@@ -60,7 +60,7 @@ namespace TruckGame.Tests
             Do("click Office/Close", "frames 49");
             Assert.Equal(0.4f + 0.8f / 3f, window.localPosition.y, 3);
             Assert.Equal(200f / 3f, office.WindowOpenPercentage, 1);
-            Assert.Equal(2f, office.ReqdSoundAttenuation, 3);
+            Assert.Equal(6f - 13f / 3f, office.ReqdSoundAttenuation, 3);
             Do("frames 150");
             Assert.Equal(1.2f, window.localPosition.y, 4);
             Assert.Equal(0f, office.WindowOpenPercentage, 2);
