@@ -13,6 +13,7 @@ public class MyGUIButton : Button, IPointerDownHandler, IPointerUpHandler,IPoint
     public bool isPressed;
     public override void OnPointerDown(PointerEventData eventData)
     {
+        base.OnPointerDown(eventData);
         hasBeenClicked = true;
         Debug.Log(" Buttton Clicked");
      
@@ -20,6 +21,7 @@ public class MyGUIButton : Button, IPointerDownHandler, IPointerUpHandler,IPoint
     }  
     public override void OnPointerEnter(PointerEventData eventData)
     {
+        base.OnPointerEnter(eventData);
         if (hasBeenClicked == true)
         {
             Debug.Log("Button Touch Entered");
@@ -31,6 +33,7 @@ public class MyGUIButton : Button, IPointerDownHandler, IPointerUpHandler,IPoint
     }
     public override void OnPointerExit(PointerEventData eventData)
     {
+        base.OnPointerExit(eventData);
         if (hasBeenClicked == true)
         {
             Debug.Log("Button Touch Exited");
@@ -43,6 +46,7 @@ public class MyGUIButton : Button, IPointerDownHandler, IPointerUpHandler,IPoint
     }
     public override void OnPointerUp(PointerEventData eventData)
     {
+        base.OnPointerUp(eventData);
         // Release clears the flag, so later enter and exit events are ignored.
         hasBeenClicked = false;
         Debug.Log("Button Touch Cancelled");
