@@ -462,8 +462,8 @@ public class MyVehicleFunctions : MonoBehaviour
 
     void OnLeftIndicatorActive()
     {
-        // The stored z is compared with -20 for the right lever. localEulerAngles reports 340, so
-        // that check is always unequal and the sound can replay on every event.
+        // The right lever's -20 reads back as 340, so its check goes through DeltaAngle, as the
+        // handbrake lever's does.
         if (IndicatorsLever.localEulerAngles.z != LeftIndicatorLeverZRot)
         {
             IndicatorsLever.localEulerAngles = new Vector3(IndicatorsLeverDefaultRot.x, IndicatorsLeverDefaultRot.y, LeftIndicatorLeverZRot);
@@ -473,7 +473,7 @@ public class MyVehicleFunctions : MonoBehaviour
 
     void OnRightIndicatorActive()
     {
-        if (IndicatorsLever.localEulerAngles.z != RightIndicatorLeverZRot)
+        if (Mathf.Abs(Mathf.DeltaAngle(IndicatorsLever.localEulerAngles.z, RightIndicatorLeverZRot)) > 0.01f)
         {
             IndicatorsLever.localEulerAngles = new Vector3(IndicatorsLeverDefaultRot.x, IndicatorsLeverDefaultRot.y, RightIndicatorLeverZRot);
             LeverOperateSound.Play();
