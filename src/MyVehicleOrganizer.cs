@@ -131,8 +131,9 @@ public class MyVehicleOrganizer : MonoBehaviour
             MyVehicleStatus.DiffLocksStatus = VehicleFunctionsScript.DiffLocks_Engaged;
             MyVehicleStatus.EngineBreakStatus = VehicleFunctionsScript.EngineBrake_Engaged;
 
-            //save fuel level
-            MyVehicleStatus.FuelLevel = ParentVehicleControllerScript.GetComponent<PELLANOR.VehiclePhysics2.Modules.Fuel.FuelModuleWrapper>().module.amount;
+            //save fuel level, from the fuel system found at load (none: the loaded level is kept)
+            if (Fuel_System != null)
+                MyVehicleStatus.FuelLevel = Fuel_System.amount;
 
             // to get current damaged meshes information
             //save lights status
