@@ -197,9 +197,8 @@ public class MyVehicleFunctions : MonoBehaviour
         if (ToggleThisFunction) { TagLift_Engaged = !TagLift_Engaged; }
         if (TagLift_Engaged)
         {
-            // MoveTagLift exits at once if a move is already running. A toggle during travel
-            // changes the flag and button colour, but the lift finishes its current move and does
-            // not reverse.
+            // MoveTagLift exits at once if a move is already running; that move follows the flag
+            // each frame, so a toggle during travel reverses the lift.
             StartCoroutine(MoveTagLift(TagLiftMaxUpPos));
         }
         else if (!TagLift_Engaged)
@@ -222,6 +221,7 @@ public class MyVehicleFunctions : MonoBehaviour
             TempPos.y = Mathf.MoveTowards(TempPos.y, TargetPosY, 0.1f * Time.deltaTime);
             MyTagLift.localPosition = TempPos;
             yield return null;
+            TargetPosY = TagLift_Engaged ? TagLiftMaxUpPos : TagLiftMaxDownPos;
         }
         MyTagLiftSound.Stop();
         TagLiftMoving = false;
