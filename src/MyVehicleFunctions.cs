@@ -74,7 +74,7 @@ public class MyVehicleFunctions : MonoBehaviour
     [SerializeField] private float MirrorsMaxLeftPos;
     [SerializeField] private float MirrorsMaxRightPos;
     private float MirrorsRotSpeed = 12;
-    private Vector3 TempRot; private int PreviousMirrorIndex = 0;
+    private Vector3 TempRot; private int PreviousMirrorIndex = -1;
     [Header("Driver Seat")]
     [SerializeField] private Transform MyDriverSeat;
     [SerializeField] private float SeatMaxUpPos;
@@ -87,7 +87,7 @@ public class MyVehicleFunctions : MonoBehaviour
     [SerializeField] private float MyWindowMaxUpPos;
     [SerializeField] private float MyWindowMaxDownPos;
     [SerializeField] private AudioSource CabWindowSound;
-    public float ReqdSoundAttenuation = -7f; public float ReqdLowPassFrequency = 1600f;
+    public float ReqdSoundAttenuation = -7f; public float ReqdLowPassFrequency = 16000f;
     private float ReqdSoundSpeed; private float ReqdLowPassSpeed; private float ReqdWindowSpeed; private int WindowClosingTime = 3;
     [HideInInspector]
     public bool ABS_Engaged, TCS_Engaged, DiffLocks_Engaged, TagLift_Engaged = false, EngineBrake_Engaged = false;
@@ -197,9 +197,8 @@ public class MyVehicleFunctions : MonoBehaviour
         if (ToggleThisFunction) { TagLift_Engaged = !TagLift_Engaged; }
         if (TagLift_Engaged)
         {
-            // MoveTagLift exits at once if a move is already running. A toggle during travel
-            // changes the flag and button colour, but the lift finishes its current move and does
-            // not reverse.
+            // MoveTagLift exits at once if a move is already running; that move follows the flag
+            // each frame, so a toggle during travel reverses the lift.
             StartCoroutine(MoveTagLift(TagLiftMaxUpPos));
         }
         else if (!TagLift_Engaged)
@@ -222,6 +221,7 @@ public class MyVehicleFunctions : MonoBehaviour
             TempPos.y = Mathf.MoveTowards(TempPos.y, TargetPosY, 0.1f * Time.deltaTime);
             MyTagLift.localPosition = TempPos;
             yield return null;
+            TargetPosY = TagLift_Engaged ? TagLiftMaxUpPos : TagLiftMaxDownPos;
         }
         MyTagLiftSound.Stop();
         TagLiftMoving = false;
@@ -350,9 +350,9 @@ public class MyVehicleFunctions : MonoBehaviour
     public void OperateSideMirrors(int SelectedMirror, int MoveDir)
     {
         // TempRot carries the mirror angle between calls and is only reloaded when the selected
-        // mirror changes. The first mirror (index 0) therefore starts from the zero vector, not
-        // its real rotation. A reload reads the angles as signed degrees (354 as -6), as the clamp
-        // limits are.
+        // mirror changes; no mirror is selected before the first call (-1), so the first one also
+        // starts from its real rotation. A reload reads the angles as signed degrees (354 as -6),
+        // as the clamp limits are.
         if (SelectedMirror != PreviousMirrorIndex)
         {
             TempRot = MySideMirrors[SelectedMirror].localEulerAngles;
@@ -443,9 +443,8 @@ public class MyVehicleFunctions : MonoBehaviour
         TempPos.y += Time.deltaTime * WindowDir * ReqdWindowSpeed;
         TempPos.y = Mathf.Clamp(TempPos.y, MyWindowMaxDownPos, MyWindowMaxUpPos);
         MyCabWindow.localPosition = TempPos;
-        // Raising the window lowers the attenuation toward -7 and the low-pass frequency. The
-        // low-pass clamp of 16000 to 22000 does not contain the starting value of 1600, so the
-        // first move jumps it to 16000.
+        // Raising the window lowers the attenuation toward -7 and the low-pass frequency toward
+        // 16000, where both start with the window closed.
         ReqdSoundAttenuation -= ReqdSoundSpeed * WindowDir * Time.deltaTime;
         ReqdSoundAttenuation = Mathf.Clamp(ReqdSoundAttenuation, -7f, 6f);
         ReqdLowPassFrequency -= ReqdLowPassSpeed * WindowDir * Time.deltaTime;
@@ -463,8 +462,8 @@ public class MyVehicleFunctions : MonoBehaviour
 
     void OnLeftIndicatorActive()
     {
-        // The stored z is compared with -20 for the right lever. localEulerAngles reports 340, so
-        // that check is always unequal and the sound can replay on every event.
+        // The right lever's -20 reads back as 340, so its check goes through DeltaAngle, as the
+        // handbrake lever's does.
         if (IndicatorsLever.localEulerAngles.z != LeftIndicatorLeverZRot)
         {
             IndicatorsLever.localEulerAngles = new Vector3(IndicatorsLeverDefaultRot.x, IndicatorsLeverDefaultRot.y, LeftIndicatorLeverZRot);
@@ -474,7 +473,7 @@ public class MyVehicleFunctions : MonoBehaviour
 
     void OnRightIndicatorActive()
     {
-        if (IndicatorsLever.localEulerAngles.z != RightIndicatorLeverZRot)
+        if (Mathf.Abs(Mathf.DeltaAngle(IndicatorsLever.localEulerAngles.z, RightIndicatorLeverZRot)) > 0.01f)
         {
             IndicatorsLever.localEulerAngles = new Vector3(IndicatorsLeverDefaultRot.x, IndicatorsLeverDefaultRot.y, RightIndicatorLeverZRot);
             LeverOperateSound.Play();
@@ -542,9 +541,9 @@ public class MyVehicleFunctions : MonoBehaviour
         // Full travel in WindowClosingTime (3 s). For example, a range of 0.3 gives 0.1 per
         // second.
         ReqdWindowSpeed = MaxWindowOperatingRange / WindowClosingTime;
-        // Integer division: 13/3 = 4 and 6000/3 = 2000. The attenuation span of 13 therefore takes
-        // about 3.25 s, not 3 s.
-        ReqdSoundSpeed = 13 / WindowClosingTime;
+        // 13/3 is about 4.33 and 6000/3 = 2000, so the attenuation span of 13 takes the window's
+        // 3 s.
+        ReqdSoundSpeed = 13f / WindowClosingTime;
         ReqdLowPassSpeed = 6000 / WindowClosingTime;
     }
 

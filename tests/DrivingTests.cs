@@ -45,6 +45,17 @@ namespace TruckGame.Tests
         }
 
         [Fact]
+        public void DriverFallsAsFastWhenThePhysicsStepsSlowerThanTheFrames()
+        {
+            Own(new int[0], new int[0], s => s.PlayerPos = new float[] { 0, 20, -10 });
+            Time.fixedDeltaTime = 0.04f;
+            Start();
+            Do("wait 1");
+            // About 5 metres in the first second, as at one physics step a frame.
+            Assert.InRange(At("Driver").y, 14.5f, 15.5f);
+        }
+
+        [Fact]
         public void HudAndDashboardShowSpeedGearFuelAndWarningLights()
         {
             // The truck's saved choice of gearbox: the second one is fitted.
@@ -169,6 +180,8 @@ namespace TruckGame.Tests
             foreach (string lit in new[] { "LowBeam  lit", "Left  lit", "Right  lit", "HandBrake  lit" }) Assert.Contains(lit, lights);
             Assert.DoesNotContain("HighBeam  lit", lights);
 
+            // A truck whose camera changer reports no camera (-1) when the menu first opens.
+            Get<PELLANOR.Common.Cameras.CameraChanger>("NN0_4X2/Cameras").currentCameraIndex = -1;
             Do("click Canvas/HUD/CamerasMenuButton");
             Assert.False(Shown("Canvas/HUD/LightsMenu"));
             Do("click Canvas/HUD/CamerasMenu/Chase");
@@ -232,6 +245,12 @@ namespace TruckGame.Tests
             Assert.Equal(0.04f, SaveLoadSystem.LoadVehicleStatus("Truck0").DriverSeatPos[1], 2);
             Restart();
             Assert.Equal(0.04f, Find("NN0_4X2/Functions/Seat").transform.localPosition.y, 2);
+
+            // The left mirror, turned 10 degrees, tilts on from its own angle at its first adjustment.
+            Enter("NN0_4X2");
+            Do("click Canvas/HUD/DriverMenuButton", "click Canvas/HUD/DriverMenu/Adjust", "press Canvas/HUD/DriverMenu/Adjustments/MirrorUp",
+                "release Canvas/HUD/DriverMenu/Adjustments/MirrorUp");
+            Assert.Equal(10f, Find("NN0_4X2/Functions/MirrorL").transform.localEulerAngles.y, 2);
         }
 
         [Fact]
