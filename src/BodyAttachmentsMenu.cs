@@ -140,6 +140,8 @@ public class BodyAttachmentsMenu : MonoBehaviour
         // InstalledPart and NewSelection stay at 0 and part 0 is shown.
         InstalledPart = 0;
         NewSelection = 0;
+        // 99 marks "nothing shown yet" so SetAttachment skips hiding a previous part; it must not
+        // be a real part index.
         OldSelection = 99;
         for (int i = 0; i < TotalAttachments; i++)
         {
@@ -147,9 +149,6 @@ public class BodyAttachmentsMenu : MonoBehaviour
             {
                 InstalledPart = i;
                 NewSelection = InstalledPart;
-                // 99 marks "nothing shown yet" so SetAttachment skips hiding a previous part; it
-                // must not be a real part index.
-                OldSelection = 99;
                 break;
             }
         }
