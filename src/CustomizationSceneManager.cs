@@ -318,7 +318,7 @@ public class CustomizationSceneManager : MonoBehaviour
         Color32 ThisColour = new Color32();
         for (int i = 0; i < 4; i++)
         {
-            ThisColour[i] = (ArrayToConvert)[i];
+            ThisColour[i] = ArrayToConvert[i];
         }
         return ThisColour;
     }
