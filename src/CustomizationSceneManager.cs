@@ -35,7 +35,7 @@ public class CustomizationSceneManager : MonoBehaviour
     /// Last valid index in SelectedVehiclesList, used by ValidateIndex to wrap around in both
     /// directions.
     /// </summary>
-    int IntToCompareArrayIndex;
+    int LastIndexInSelectedList;
     int VehicleIndexInSelectedList;
     int ShopStepsTaken;
     GameObject SelectedVehicle;
@@ -477,7 +477,7 @@ public class CustomizationSceneManager : MonoBehaviour
         DisablePreviousVehicle();
         SelectedVehiclesList = MyNewList;
         TotalVehiclesInSelectedList = SelectedVehiclesList.Length;
-        IntToCompareArrayIndex = TotalVehiclesInSelectedList - 1;
+        LastIndexInSelectedList = TotalVehiclesInSelectedList - 1;
         VehicleIndexInSelectedList = 0;
         EnableNextVehicle();
     }
@@ -522,13 +522,13 @@ public class CustomizationSceneManager : MonoBehaviour
 
     int ValidateIndex(int NewIndex)
     {
-        if (NewIndex > IntToCompareArrayIndex)
+        if (NewIndex > LastIndexInSelectedList)
         {
             NewIndex = 0;
         }
         else if (NewIndex < 0)
         {
-            NewIndex = IntToCompareArrayIndex;
+            NewIndex = LastIndexInSelectedList;
         }
         return NewIndex;
     }
