@@ -533,12 +533,12 @@ public class CustomizationSceneManager : MonoBehaviour
         return NewIndex;
     }
 
-    void CheckVehicleOwnership(int NewIndex, int OrigRequestedIndex)
+    void CheckVehicleOwnership(int NewIndex, int NextOrPrevious)
     {
         ShopStepsTaken++;
         if (SelectedVehiclesList[NewIndex].tag.StartsWith("Owned") && ShopStepsTaken < TotalVehiclesInSelectedList)
         {
-            OperateVehiclesList(OrigRequestedIndex);
+            OperateVehiclesList(NextOrPrevious);
             return;
         }
         ShopStepsTaken = 0;
