@@ -297,14 +297,14 @@ public class CustomizationSceneManager : MonoBehaviour
             MyParts.ApplyActiveParts(null, CurVehicleFile.VehicleTyresStatus);
         }
 
-        if (CurVehicleFile.ActiveVehicleMaterial == 0)
+        if (CurVehicleFile.ActiveVehicleMaterial == (int)CarMaterials.QuickColoursMat)
         {
             // Material 0 is a plain colour with smoothness and specular, 1 is the player-made
             // texture; other values leave the paint unchanged.
             ThisVehicle.GetChild(2).GetComponent<VehiclePaints>().ApplyQuickColourMat(GetColourFromByteArray(CurVehicleFile.CurrNormalColour),
                 CurVehicleFile.CurrColourSmoothness, GetColourFromByteArray(CurVehicleFile.CurrSpecularColour));
         }
-        else if (CurVehicleFile.ActiveVehicleMaterial == 1)
+        else if (CurVehicleFile.ActiveVehicleMaterial == (int)CarMaterials.PaintWorksMat)
         {
             ThisVehicle.GetChild(2).GetComponent<VehiclePaints>().ApplyPaintWorksMatAndTex(CurVehicleFile.PlayerMadeTexture);
         }

@@ -210,7 +210,7 @@ public class SkinMakerMenu : MonoBehaviour
         /// assign this new skin into our save file ...
         CustomizationManagerScript.SelectedVehicleFile.PlayerMadeTexture = MyNewBeSkinBytes;
         // Material index 1 marks the vehicle as using the player-made texture just stored above.
-        CustomizationManagerScript.SelectedVehicleFile.ActiveVehicleMaterial = 1;
+        CustomizationManagerScript.SelectedVehicleFile.ActiveVehicleMaterial = (int)CarMaterials.PaintWorksMat;
 
         /// Turn our saved message ON
         SavedNewSkinMsg.SetActive(true);
