@@ -39,8 +39,8 @@ public class BuyPartsMenu : MonoBehaviour
     }
 	void Start()
     {
-        int TPMBS = TruckPartsMenuButts.Length;
-        for(int i = 0; i < TPMBS; i++)
+        int TotalTruckPartsMenuButts = TruckPartsMenuButts.Length;
+        for(int i = 0; i < TotalTruckPartsMenuButts; i++)
         {
             int NewIndex = i;
             TruckPartsMenuButts[i].onClick.AddListener(delegate { OpenPartsMenu(NewIndex); });

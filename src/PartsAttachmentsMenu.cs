@@ -90,8 +90,8 @@ public class PartsAttachmentsMenu : MonoBehaviour
             FirstTimeWork();
         }
 
-		int BABCLS = BodyAttachsColoursButts.Length;
-        for(int i = 0; i < BABCLS; i++)
+		int TotalBodyAttachsColoursButts = BodyAttachsColoursButts.Length;
+        for(int i = 0; i < TotalBodyAttachsColoursButts; i++)
         {
 			int NewIndex = i;
 			BodyAttachsColoursButts[i].onClick.AddListener(delegate { ChangeCurrAttachmentColMat(NewIndex); });
@@ -99,8 +99,8 @@ public class PartsAttachmentsMenu : MonoBehaviour
 
 		for (int i = 0; i < TotalAttachments; i++)
         {
-            int S = i;
-            AttachmentButtons[i].onClick.AddListener(delegate { ShowAttachment(S); });
+            int NewIndex = i;
+            AttachmentButtons[i].onClick.AddListener(delegate { ShowAttachment(NewIndex); });
         }
         BuyButton.onClick.AddListener(BuyAttachment);
         InstallButton.onClick.AddListener(InstallAttachment);

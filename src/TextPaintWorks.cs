@@ -51,8 +51,8 @@ public class TextPaintWorks : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-		int FTB = FontTypeButtons.Length;
-		for (int i = 0; i < FTB; i++)
+		int TotalFontTypeButtons = FontTypeButtons.Length;
+		for (int i = 0; i < TotalFontTypeButtons; i++)
 		{
 			// Copy the loop index so each listener keeps its own value instead of the final value
 			// of i.
@@ -60,8 +60,8 @@ public class TextPaintWorks : MonoBehaviour
 			FontTypeButtons[i].onClick.AddListener(delegate { SetTextBrushFontType(NewIndex); });
 		}
 
-		int FSB = FontStyleButtons.Length;
-		for (int i = 0; i < FSB; i++)
+		int TotalFontStyleButtons = FontStyleButtons.Length;
+		for (int i = 0; i < TotalFontStyleButtons; i++)
 		{
 			int NewIndex = i;
 			FontStyleButtons[i].onClick.AddListener(delegate { SetTextBrushFontStyle(NewIndex); });
@@ -70,8 +70,8 @@ public class TextPaintWorks : MonoBehaviour
 		// TextColours is shared with the colour source, and button i shows colour i, so
 		// TextColoursButtons must not be longer than NormalColours.
 		TextColours = VariablesHolder.instance.NormalColours;
-		int TCS = TextColoursButtons.Length;
-		for (int i = 0; i < TCS; i++)
+		int TotalTextColoursButtons = TextColoursButtons.Length;
+		for (int i = 0; i < TotalTextColoursButtons; i++)
 		{
 			int NewIndex = i;
 			TextColoursButtons[i].onClick.AddListener(delegate { SetTextBrushColour(NewIndex); });
