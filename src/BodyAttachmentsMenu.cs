@@ -290,7 +290,7 @@ public class BodyAttachmentsMenu : MonoBehaviour
 
         CheckInstalledAttachmentLights();
 
-        if (ThisMenuSeq == 4)
+        if (ThisMenuSeq == (int)AttachmentSectionType.Exhaust)
         {
             SetupExhaust();
         }
@@ -301,7 +301,7 @@ public class BodyAttachmentsMenu : MonoBehaviour
         // Sections 0, 3 and 6 (Front, DriveCabRoof, SleepCabRoof) can carry lights; a light menu
         // button is offered when the installed part has child objects. On DriveCabRoof, more than
         // one child also shows the beacon buttons.
-        if ((ThisMenuSeq == 0) || (ThisMenuSeq == 3) || (ThisMenuSeq == 6))
+        if (ThisMenuSeq == (int)AttachmentSectionType.Front || ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof || ThisMenuSeq == (int)AttachmentSectionType.SleepCabRoof)
         {
             int NoOfChildren = AttachmentParts[InstalledPart].transform.childCount;
 
@@ -309,7 +309,7 @@ public class BodyAttachmentsMenu : MonoBehaviour
             {
                 AttachmentLightMenuButtonObj.SetActive(true);
 
-                if(ThisMenuSeq == 3)
+                if(ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof)
                 {
                     if(NoOfChildren > 1)
                     {
@@ -324,7 +324,7 @@ public class BodyAttachmentsMenu : MonoBehaviour
             {
                 AttachmentLightMenuButtonObj.SetActive(false);
 
-                if (ThisMenuSeq == 3)
+                if (ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof)
                     BeaconLightsMenuButtonsObj.SetActive(false);
             }
         }

@@ -261,7 +261,7 @@ public class PartsAttachmentsMenu : MonoBehaviour
 
 		CheckInstalledAttachmentLights();
 
-        if(ThisMenuSeq == 4)
+        if(ThisMenuSeq == (int)AttachmentSectionType.Exhaust)
         {
             SetupExhaust();
         }
@@ -270,7 +270,7 @@ public class PartsAttachmentsMenu : MonoBehaviour
 	{
         // Only the front, drive-cab roof and sleep-cab roof slots carry lights; child objects of
         // the installed part count as its lights.
-        if(ThisMenuSeq == 0 || ThisMenuSeq == 3 || ThisMenuSeq == 6)
+        if(ThisMenuSeq == (int)AttachmentSectionType.Front || ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof || ThisMenuSeq == (int)AttachmentSectionType.SleepCabRoof)
         {
             int InstalledAttachLightsCount = AttachmentParts[InstalledPart].transform.childCount;
 
@@ -278,7 +278,7 @@ public class PartsAttachmentsMenu : MonoBehaviour
             {
                 AttachmentLightMenuButtonObj.SetActive(true);
 
-                if(ThisMenuSeq == 3)
+                if(ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof)
                 {
                     // On the drive-cab roof, more than one light child turns on the beacon light
                     // menu.
@@ -296,7 +296,7 @@ public class PartsAttachmentsMenu : MonoBehaviour
             {
                 AttachmentLightMenuButtonObj.SetActive(false);
 
-                if (ThisMenuSeq == 3)
+                if (ThisMenuSeq == (int)AttachmentSectionType.DriveCabRoof)
                 {
                     BeaconLightsMenuButtonsObj.SetActive(false);
                 }
