@@ -239,15 +239,13 @@ public class BuyVehiclesMenu : MonoBehaviour
         // create lists for each axel type NN where the first digit is axle type from 1 to 3
         for (int i = 0; i < 3; i++)
         {
-            List<GameObject> LI = new List<GameObject>();
-            AxleTypeList.Add(LI);
+            AxleTypeList.Add(new List<GameObject>());
         }
 
         List<List<GameObject>> UsedTrucksList = new List<List<GameObject>>();
         for (int i = 0; i < 2; i++)
         {
-            List<GameObject> LI = new List<GameObject>();
-            UsedTrucksList.Add(LI);
+            UsedTrucksList.Add(new List<GameObject>());
         }
 
         //these all have number not the letter u or n
