@@ -107,9 +107,9 @@ public class MyVehicleOrganizer : MonoBehaviour
         }
 
         //apply colour material
-        if (MyVehicleStatus.ActiveVehicleMaterial == 0) //check if once modified body has colour paint, and apply paint properties
+        if (MyVehicleStatus.ActiveVehicleMaterial == (int)CarMaterials.QuickColoursMat) //check if once modified body has colour paint, and apply paint properties
             PaintScript.ApplyQuickColourMat(GetColourFromByteArray(MyVehicleStatus.CurrNormalColour), MyVehicleStatus.CurrColourSmoothness, GetColourFromByteArray(MyVehicleStatus.CurrSpecularColour));
-        else if (MyVehicleStatus.ActiveVehicleMaterial == 1) //check if once modified body has decal paint skin, and apply decal texture skin
+        else if (MyVehicleStatus.ActiveVehicleMaterial == (int)CarMaterials.PaintWorksMat) //check if once modified body has decal paint skin, and apply decal texture skin
             PaintScript.ApplyPaintWorksMatAndTex(MyVehicleStatus.PlayerMadeTexture);
     }
     //******************************************************************************************************
