@@ -351,8 +351,8 @@ public class VehiclesManager : MonoBehaviour
         }
         // This changes the shared URP asset of the current quality level, so it should follow
         // SetGraphicsQuality. In the editor the change also persists in the asset.
-        UniversalRenderPipelineAsset v = (UniversalRenderPipelineAsset)QualitySettings.renderPipeline;
-        v.shadowDistance = (float)NewShadowDist;
+        UniversalRenderPipelineAsset asset = (UniversalRenderPipelineAsset)QualitySettings.renderPipeline;
+        asset.shadowDistance = (float)NewShadowDist;
     }
     public void SetTreesShadows(bool ShadowStatus)
     {
@@ -403,9 +403,9 @@ public class VehiclesManager : MonoBehaviour
         {
             if (SitesArray[i] > 0)
             {
-                GameObject g = AllSites[i];
-                g.SetActive(true);
-                PlayerOwnedSites.Add(g);
+                GameObject OwnedSite = AllSites[i];
+                OwnedSite.SetActive(true);
+                PlayerOwnedSites.Add(OwnedSite);
             }
         }
 
@@ -792,8 +792,8 @@ public class VehiclesManager : MonoBehaviour
 
     public void ConnectingTrailer(int TruckToConnOrigIndex, Transform trailerToConnect)
     {
-        int TrooIndex = trailerToConnect.GetComponent<VehicleProfiles>().ThisVehicleOrigArrayIndex;
-        PlayerStatusFile.connectedTrailersIDs[TruckToConnOrigIndex] = TrooIndex;
+        int TrailerIndex = trailerToConnect.GetComponent<VehicleProfiles>().ThisVehicleOrigArrayIndex;
+        PlayerStatusFile.connectedTrailersIDs[TruckToConnOrigIndex] = TrailerIndex;
 
         // A trailer is listed once even if it is reconnected, so SaveGameFiles does not write the
         // same slot twice.
@@ -856,10 +856,10 @@ public class VehiclesManager : MonoBehaviour
         // refreshed. Other trailers keep the pose saved when they were placed.
         for (int i = 0; i < AllConnectedTrailers.Count; i++)
         {
-            Transform CurrTroo = AllConnectedTrailers[i];
-            int CurrTrooIndex = CurrTroo.GetComponent<VehicleProfiles>().ThisVehicleOrigArrayIndex;
-            PlayerStatusFile.TrailersPos[CurrTrooIndex] = GetFloatArray(CurrTroo.position);
-            PlayerStatusFile.TrailersRot[CurrTrooIndex] = GetFloatArray(CurrTroo.eulerAngles);
+            Transform CurrTrailer = AllConnectedTrailers[i];
+            int CurrTrailerIndex = CurrTrailer.GetComponent<VehicleProfiles>().ThisVehicleOrigArrayIndex;
+            PlayerStatusFile.TrailersPos[CurrTrailerIndex] = GetFloatArray(CurrTrailer.position);
+            PlayerStatusFile.TrailersRot[CurrTrailerIndex] = GetFloatArray(CurrTrailer.eulerAngles);
         }
 
         SaveLoadSystem.SavePlayerStatus(PlayerStatusFile);
