@@ -71,8 +71,7 @@ public class AICarRoute6 : MonoBehaviour
 		{
 			for (int i = 0; i < TotalWayPoints; i++)
 			{
-				float distance = (WayPointsPos[i] - CarsRB[j].position).sqrMagnitude;
-				CheckDistanceArray[i] = distance;
+				CheckDistanceArray[i] = (WayPointsPos[i] - CarsRB[j].position).sqrMagnitude;
 			}
 			// Each car starts toward its nearest waypoint by squared distance; on a tie IndexOf
 			// picks the lowest index.

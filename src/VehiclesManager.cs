@@ -352,7 +352,7 @@ public class VehiclesManager : MonoBehaviour
         // This changes the shared URP asset of the current quality level, so it should follow
         // SetGraphicsQuality. In the editor the change also persists in the asset.
         UniversalRenderPipelineAsset asset = (UniversalRenderPipelineAsset)QualitySettings.renderPipeline;
-        asset.shadowDistance = (float)NewShadowDist;
+        asset.shadowDistance = NewShadowDist;
     }
     public void SetTreesShadows(bool ShadowStatus)
     {
@@ -882,7 +882,6 @@ public class VehiclesManager : MonoBehaviour
     /// </summary>
     Vector3 GetVector3(float[] FArrayToConvert)
     {
-        Vector3 MyNewVector3 = new Vector3(FArrayToConvert[0], FArrayToConvert[1], FArrayToConvert[2]);
-        return MyNewVector3;
+        return new Vector3(FArrayToConvert[0], FArrayToConvert[1], FArrayToConvert[2]);
     }
 }
