@@ -259,7 +259,7 @@ public class MyVehicleFunctions : MonoBehaviour
         LeverOperateSound.Play();
     }
 
-    IEnumerator OperateWipers1()
+    IEnumerator RunWipers()
     {
         while (true)
         {
@@ -268,16 +268,16 @@ public class MyVehicleFunctions : MonoBehaviour
             if (WiperOperateStatus < 3)
             {
                 MyWipers1stRotSounds[WiperOperateStatus].Play();
-                yield return OperateWipers2(LeftWiperEndRot, RightWiperEndRot, MyWipersSpeeds[WiperOperateStatus]);
+                yield return SweepWipers(LeftWiperEndRot, RightWiperEndRot, MyWipersSpeeds[WiperOperateStatus]);
                 MyWipers2ndRotSounds[WiperOperateStatus].Play();
-                yield return OperateWipers2(LeftWiperStartRot, RightWiperStartRot, MyWipersSpeeds[WiperOperateStatus]);
+                yield return SweepWipers(LeftWiperStartRot, RightWiperStartRot, MyWipersSpeeds[WiperOperateStatus]);
             }
             else if (WiperOperateStatus > 2)
             {
                 if (MyLeftWiper.localEulerAngles != LeftWiperStartRot ||
                     MyRightWiper.localEulerAngles != RightWiperStartRot)
                 {
-                    yield return OperateWipers2(LeftWiperStartRot, RightWiperStartRot, 0.75f);
+                    yield return SweepWipers(LeftWiperStartRot, RightWiperStartRot, 0.75f);
                 }
             }
             // The gap is the pause after each cycle. State 0 waits 2 s between sweeps, the others
@@ -290,7 +290,7 @@ public class MyVehicleFunctions : MonoBehaviour
     /// Lerps from the rotation at call time to the target over duration seconds. With a duration of
     /// 0 the loop never runs and the wipers do not move.
     /// </summary>
-    IEnumerator OperateWipers2(Vector3 LeftWiperTargetRot, Vector3 RightWiperTargetRot, float duration)
+    IEnumerator SweepWipers(Vector3 LeftWiperTargetRot, Vector3 RightWiperTargetRot, float duration)
     {
         Quaternion LeftWiperCurrRot = Quaternion.Euler(MyLeftWiper.localEulerAngles);
         Quaternion RightWiperCurrRot = Quaternion.Euler(MyRightWiper.localEulerAngles);
@@ -559,7 +559,7 @@ public class MyVehicleFunctions : MonoBehaviour
         // Index 3 is the parked wiper state. It is set before the loop starts so that the first
         // pass only returns the wipers to rest.
         WiperOperateStatus = 3;
-        StartCoroutine(OperateWipers1());
+        StartCoroutine(RunWipers());
     }
 
     public void AssignButtons(Button absButton, Button tcsButton, Button tagLiftButton, Button diffLockButton, Button engineBrakeButton, 
