@@ -142,7 +142,7 @@ public class VehicleStatus
 
 
 
-        ActiveVehicleMaterial = 0;
+        ActiveVehicleMaterial = (int)CarMaterials.QuickColoursMat;
 
 
         // Assign the Colours from just one of the colouring material
