@@ -195,7 +195,7 @@ public class VehicleAttachments : MonoBehaviour
 
                         // Set index 4 is treated as the exhaust set; its children's particle
                         // systems are added to the smoke effect.
-                        if (attachmentSetIndex == 4)
+                        if (attachmentSetIndex == (int)BodyAttachmentsMenu.AttachmentSectionType.Exhaust)
                         {
                             //if type is exhaust pipe, adjust exhaust smoke sverything according to it
                             Transform ExhaustSmokeParentObj = BodyAttachments[attachmentSetIndex][attachmentIndex].transform;
