@@ -99,17 +99,17 @@ public class MyDamageHandler : MonoBehaviour
 
         for (int i = 0; i < TotalMeshFilters; i++)
         {
-            MeshFilter mesh = _deformableMeshFilters[i];
+            MeshFilter meshFilter = _deformableMeshFilters[i];
             
-            Vector3[] vertices = mesh.mesh.vertices;
+            Vector3[] vertices = meshFilter.mesh.vertices;
 
             vertices = FArrayToV3Array(DamagedMeshesArray[i]);
 
-            mesh.mesh.vertices = vertices;
+            meshFilter.mesh.vertices = vertices;
             // Normals and tangents are rebuilt after the vertices change so the shading follows
             // the dented shape.
-            mesh.mesh.RecalculateNormals();
-            mesh.mesh.RecalculateTangents();
+            meshFilter.mesh.RecalculateNormals();
+            meshFilter.mesh.RecalculateTangents();
         }
 
         for(int i =0;i<TotalLights;i++)
@@ -128,14 +128,14 @@ public class MyDamageHandler : MonoBehaviour
     {
         int count = DamagedMeshVertices.Length;
 
-        Vector3[] FArray = new Vector3[count];
+        Vector3[] V3Array = new Vector3[count];
         for (int i = 0; i < count; i++)
         {
             for (int j = 0; j < 3; j++)
             {
-                FArray[i][j] = DamagedMeshVertices[i][j];
+                V3Array[i][j] = DamagedMeshVertices[i][j];
             }
         }
-        return FArray;
+        return V3Array;
     }
 }
