@@ -74,8 +74,8 @@ public class VehicleStatus
 
         int ArrayLengthForTrucksPartStatus = 20;
         int TotalBodyAttachmentsStatusArray = 20;
-        int TotalSteeringLightStatusArray = 10;
-        int TotalSteeringDecalStatusArray = 30;
+        int TotalLightsStatusArray = 10;
+        int TotalRimsStatusArray = 30;
         int TotalTyreStatusArray = 30;
         // Only vehicles whose tag ends with "Truck" get seat, part, attachment, interior and light
         // arrays and the toggle defaults.
@@ -105,9 +105,9 @@ public class VehicleStatus
             }
 
             SteerWheelColoursStatus = GetZeroIntStatusArray(TotalBodyAttachmentsStatusArray, false);
-            InteriorLightsStatus = GetZeroIntStatusArray(TotalSteeringLightStatusArray, false);
-            ExteriorLightsStatus = GetZeroIntStatusArray(TotalSteeringLightStatusArray, false);
-            AttachmentsLightsStatus = GetZeroIntStatusArray(TotalSteeringLightStatusArray, false);
+            InteriorLightsStatus = GetZeroIntStatusArray(TotalLightsStatusArray, false);
+            ExteriorLightsStatus = GetZeroIntStatusArray(TotalLightsStatusArray, false);
+            AttachmentsLightsStatus = GetZeroIntStatusArray(TotalLightsStatusArray, false);
 
 
 
@@ -134,8 +134,8 @@ public class VehicleStatus
 
 
         // All vehicles
-        RimsAttachmentsStatus = GetZeroIntStatusArray(TotalSteeringDecalStatusArray, true);
-        RimsAttachsColoursStatus = GetZeroIntStatusArray(TotalSteeringDecalStatusArray, false);
+        RimsAttachmentsStatus = GetZeroIntStatusArray(TotalRimsStatusArray, true);
+        RimsAttachsColoursStatus = GetZeroIntStatusArray(TotalRimsStatusArray, false);
 
         VehicleTyresStatus = GetZeroIntStatusArray(TotalTyreStatusArray, true);
 
@@ -176,9 +176,9 @@ public class VehicleStatus
     // This is array of array of floats each of size 3 because it is used for the storage of mesh damage
     private float[][] V3ArrayToFArray(Vector3[] DamagedMeshVertices)
     {
-        int TotalMeshFilteres = DamagedMeshVertices.Length;
-        float[][] MyVertArray = new float[TotalMeshFilteres][];
-        for (int LC = 0; LC < TotalMeshFilteres; LC++)
+        int TotalVertices = DamagedMeshVertices.Length;
+        float[][] MyVertArray = new float[TotalVertices][];
+        for (int LC = 0; LC < TotalVertices; LC++)
         {
             MyVertArray[LC] = new float[3];
             for (int jj = 0; jj < 3; jj++)
