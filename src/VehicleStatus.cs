@@ -61,11 +61,11 @@ public class VehicleStatus
     /// </summary>
     public VehicleStatus(Transform MyVehicle)
     {
-        VehicleProfiles MyVL = MyVehicle.GetComponent<VehicleProfiles>();
+        VehicleProfiles MyVehicleProfiles = MyVehicle.GetComponent<VehicleProfiles>();
 
         FirstTimeInLevel = true;
 
-        OriginalName = MyVL.SaveLoadName;
+        OriginalName = MyVehicleProfiles.SaveLoadName;
 
 
         int TotalParts = 15;
